@@ -1,0 +1,7 @@
+using Keysight.Ccl.Api.UI.Scpi;
+using Keysight.Ccl.Api.UI;
+using Keysight.Ccl.Api;
+
+namespace Keysight.SA.Data
+{
+}

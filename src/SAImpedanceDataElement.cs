@@ -1,0 +1,32 @@
+using System;
+using Keysight.Ccl.Api.UI;
+using Keysight.SA.Hooks;
+
+namespace Keysight.SA.Data
+{
+    public class SAImpedanceDataElement : SAFixedUnitDataElement
+    {
+        public SAImpedanceDataElement()
+            :base(typeof(ImpedanceUnit), new ParameterCache())
+        {
+        }
+
+        /// <summary>
+        /// unitType is not used here; the impedance element supplies its own unit.
+        /// </summary>
+        protected override FixedUnitDataElement OnCreateInnerFixedUnitDataElement(double factoryDefaultValue, Type unitType, Accuracy accuracy, bool nanAllowed, NumericConstraint minConstraint, NumericConstraint maxConstraint, ParameterCache parameterCache)
+        {
+            ImpedanceDataElement result = new ImpedanceDataElement(factoryDefaultValue, accuracy, nanAllowed, minConstraint, maxConstraint);
+            return result;
+        }
+
+
+
+        #region --- Properties: Visible ---
+        //---------------------------------------------------------------------------
+
+        public new ImpedanceDataElement InnerDataElement { get { return (ImpedanceDataElement)base.InnerDataElement; } }
+
+        #endregion // --- Properties: Visible ---
+    }
+}
