@@ -1,7 +1,6 @@
 using System;
 using IScpiEnum = Keysight.Ccl.Api.UI.IScpiEnum;
 using IScpiQuantity = Keysight.Ccl.Api.UI.IScpiQuantity<double>;
-using AmplitudeUnitDataElement = Keysight.Ccl.Api.UI.Scpi.AmplitudeUnitDataElement;
 using UnitParameter = Keysight.Ccl.Api.UI.Scpi.UnitParameter;
 
 namespace Keysight.SA.Data {

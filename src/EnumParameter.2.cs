@@ -2,8 +2,6 @@ using System;
 using System.Diagnostics;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api.UI.TransferFunction;
-using Keysight.Ccl.GenericAPI.Framework.UI.Internal;
 using Keysight.SA.Hooks;
 
 
@@ -180,7 +178,7 @@ namespace Keysight.SA.Data
             const string message = Constants.ValueIsInconsistentMessage;
             if (DataElement.Value.GetType() == typeof(TVal))
             {
-                var typedValue = (TVal)DataElement.Value;
+                var typedValue = (TVal)(object)DataElement.Value;
                 var r = val.CompareTo(typedValue);
                 Debug.Assert(r == 0, message);
             }

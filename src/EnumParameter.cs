@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Linq;
 using Keysight.Ccl.Api;
 using Keysight.Ccl.Api.UI;
-using Keysight.Ccl.Api.UI.MetaData;
 using Keysight.Ccl.Api.UI.Scpi;
 using ScpiApi = Keysight.Ccl.Api.UI.Scpi;
 using Keysight.SA.Data.CdfExtensions;

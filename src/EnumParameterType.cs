@@ -1,6 +1,5 @@
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api.Logger;
 using Keysight.Ccl.Api;                // IProxyVerifiable
 
 namespace Keysight.SA.Data

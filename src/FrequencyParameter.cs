@@ -1,5 +1,4 @@
 using Keysight.Ccl.Api.UI;
-using Keysight.Ccl.GenericAPI.Framework.UI.Internal;
 
 namespace Keysight.SA.Data
 {

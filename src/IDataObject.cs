@@ -4,7 +4,6 @@ using Keysight.Ccl.Api;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 
-using Keysight.Ccl.Api.Logger;
 
 namespace Keysight.SA.Data
 {

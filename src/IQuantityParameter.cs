@@ -1,4 +1,3 @@
-using Keysight.Ccl.Api.Common.UI;
 using Keysight.Ccl.Api.UI;
 
 namespace Keysight.SA.Data

@@ -1,5 +1,4 @@
 using System;
-using Keysight.Ccl.Api.Common.UI;
 
 namespace Keysight.SA.Data
 {

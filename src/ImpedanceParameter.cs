@@ -1,6 +1,5 @@
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.GenericAPI.Framework.UI.Internal;
 using Keysight.SA.Hooks;
 
 namespace Keysight.SA.Data

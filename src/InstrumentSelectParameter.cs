@@ -29,7 +29,7 @@ namespace Keysight.SA.Data
             _CharParameter = new CharParameter(DataElement);
             // The string parameter starts empty and is separate from the identifier element.
             _StringDataElement = new StringDataElement(string.Empty);
-            _StringParameter = new StringParameter(_StringDataElement);
+            _StringParameter = new Keysight.Ccl.Api.UI.Scpi.StringParameter(_StringDataElement);
         }
 
         public new IdentifierDataElement DataElement
@@ -42,7 +42,7 @@ namespace Keysight.SA.Data
             get { return _CharParameter; }
         }
 
-        public override StringParameter StringParam
+        public override Keysight.Ccl.Api.UI.Scpi.StringParameter StringParam
         {
             get { return _StringParameter; }
         }
@@ -77,7 +77,7 @@ namespace Keysight.SA.Data
 
         private CharParameter _CharParameter;
         private StringDataElement _StringDataElement;
-        private StringParameter _StringParameter;
+        private Keysight.Ccl.Api.UI.Scpi.StringParameter _StringParameter;
         private ArrayList _Applications;
     }
 }

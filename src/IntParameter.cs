@@ -2,7 +2,6 @@ using System;
 using System.Diagnostics;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.GenericAPI.Framework.UI.Internal;
 using Convert = System.Convert;
 
 namespace Keysight.SA.Data {

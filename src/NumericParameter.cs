@@ -1,11 +1,8 @@
 using System;
 
-using Keysight.Ccl.Api.Collections;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api.UI.Scpi.Constructs;
-using Keysight.Ccl.Api.UI.Scpi.QueryResponseRenderers;
 
 namespace Keysight.SA.Data
 {
@@ -151,7 +148,7 @@ namespace Keysight.SA.Data
             var queryEnumDataElement = new SAEnumDataElement(QueryParameterValue.Default);
             // Optional, so the query can be sent with no argument and then falls through to the
             // Default branch of ScpiQuery.
-            var queryValueScpiParameter = new EnumParameter(queryEnumDataElement.InnerDataElement)
+            var queryValueScpiParameter = new Keysight.Ccl.Api.UI.Scpi.EnumParameter(queryEnumDataElement.InnerDataElement)
             {
                 IsOptional = true,
             };

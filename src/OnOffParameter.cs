@@ -1,8 +1,6 @@
 using System;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api.UI.Scpi.Constructs;
-using Keysight.Ccl.Api.UI.Scpi.QueryResponseRenderers;
 
 namespace Keysight.SA.Data
 {

@@ -1,5 +1,4 @@
 using System;
-using Keysight.Ccl.Api.Common.UI;
 using Keysight.Ccl.Api.UI;
 
 namespace Keysight.SA.Data
@@ -173,7 +172,7 @@ namespace Keysight.SA.Data
 	/// Add the values here so we can set defaults for min/max/default query results.
 	/// </summary>
 	[UnitList]
-	enum QueryParameterValue
+	public enum QueryParameterValue
 	{
 		/// <summary>
 		/// Minimum

@@ -4,7 +4,6 @@ using System.Linq;
 using Keysight.SA.Hooks;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api.UI.Scpi.Constructs;
 
 namespace Keysight.SA.Data
 {

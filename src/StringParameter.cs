@@ -1,4 +1,3 @@
-using Keysight.Ccl.Api.Collections;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.UIAdapters;
 using Keysight.Ccl.Api.UI.Scpi;

@@ -9,6 +9,8 @@ using System.Collections;
 
 namespace Keysight.SA.Data.CdfExtensions
 {
+    using EnumParameter = Keysight.Ccl.Api.UI.Scpi.EnumParameter;
+    using QuantityParameter = Keysight.Ccl.Api.UI.Scpi.QuantityParameter;
     /// <summary>
     /// Parses a list of power measurement entries, ten values each, into one flat list of doubles.
     /// </summary>

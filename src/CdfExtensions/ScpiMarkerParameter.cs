@@ -7,6 +7,7 @@ using Keysight.SA.Hooks;
 
 namespace Keysight.SA.Data.CdfExtensions
 {
+	using QuantityParameter = Keysight.Ccl.Api.UI.Scpi.QuantityParameter;
 	/// <summary>
 	/// Holds one quantity parameter per enum key and sends every call to the one selected by
 	/// CurrentKey.

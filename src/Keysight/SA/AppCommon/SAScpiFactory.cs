@@ -491,7 +491,7 @@ namespace Keysight.SA.AppCommon
                     _CummulativeExceptions[_CummulativeExceptions.Count - 1] == ex)
                 {
                     if (IsSet(_ErrorHandling, ExceptionHandlingEnum.ThrowException) ||
-                        _ErrorHandling == ExceptionHandlingEnum.None)
+                        _ErrorHandling == ExceptionHandlingEnum.Default)
                     {
                         if (_DebugSwitch.TraceVerbose)
                         {
@@ -502,7 +502,7 @@ namespace Keysight.SA.AppCommon
                 }
 
                 _ErrorCount++;
-                if (_ErrorHandling == ExceptionHandlingEnum.None)
+                if (_ErrorHandling == ExceptionHandlingEnum.Default)
                 {
                     _CummulativeExceptions.Add(ex);
                     if (InstanceErrorHandler != null)
@@ -604,7 +604,7 @@ namespace Keysight.SA.AppCommon
                     _CummulativeExceptions[_CummulativeExceptions.Count - 1] == ex)
                 {
                     if (IsSet(_WarningHandling, ExceptionHandlingEnum.ThrowException) ||
-                        _WarningHandling == ExceptionHandlingEnum.None)
+                        _WarningHandling == ExceptionHandlingEnum.Default)
                     {
                         if (_DebugSwitch.TraceVerbose)
                         {
@@ -615,7 +615,7 @@ namespace Keysight.SA.AppCommon
                 }
 
                 _WarningCount++;
-                if (_WarningHandling == ExceptionHandlingEnum.None)
+                if (_WarningHandling == ExceptionHandlingEnum.Default)
                 {
                     _CummulativeExceptions.Add(ex);
                     if (InstanceWarningHandler != null)

@@ -223,7 +223,7 @@ namespace Keysight.SA.AppCommon
     private void HandleException(System.ArgumentException ae)
     {
       var warningType = _ErrorGenerator.GetKnownWarningType(ae.Message);
-      if (warningType != ErrorGenerator.WarningTypeEnum.None)
+      if (warningType != ErrorGenerator.WarningTypeEnum.Unknown)
       {
         _ErrorGenerator.Warning(warningType, ae);
       }

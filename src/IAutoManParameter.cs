@@ -1,0 +1,11 @@
+using System;
+
+namespace Keysight.SA.Data
+{
+    /// <summary>
+    /// The ready-made Auto/Manual enum setting.
+    /// </summary>
+    public interface IAutoManParameter : IEnumParameter<AutoMan>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Keysight.SA.Data
+{
+    /// <summary>
+    /// An integer setting formatted by a numeric adapter.
+    /// </summary>
+    public interface IIntParameter : INumericParameter<int>, IFormatAdapter<SANumericUIAdapter>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Keysight.SA.Data
+{
+    /// <summary>
+    /// The ready-made On/Off enum setting.
+    /// </summary>
+    public interface IOnOffParameter : IEnumParameter<OnOffValue>
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Keysight.SA.Data
+{
+    /// <summary>
+    /// The ready-made Single/Continuous enum setting.
+    /// </summary>
+    public interface ISingleContParameter : IEnumParameter<SingleCont>
+    {
+    }
+}

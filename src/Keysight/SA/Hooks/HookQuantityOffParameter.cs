@@ -1,0 +1,51 @@
+using Keysight.Ccl.Api.UI;
+using Keysight.Ccl.Api.UI.Scpi;
+
+namespace Keysight.SA.Hooks
+{
+    /// <summary>
+    /// A quantity in dB, or OFF, which is read as NaN and kept in the off element.
+    /// </summary>
+    public class HookQuantityOffParameter : ScpiParameter
+    {
+        private readonly QuantityParameter _ValueParameter;
+        private readonly FixedUnitDataElement _OffDataElement;
+
+        public HookQuantityOffParameter(FixedUnitDataElement dataElement, FixedUnitDataElement offDataElement)
+            : base(dataElement)
+        {
+            _ValueParameter = new QuantityParameter(dataElement);
+            _OffDataElement = offDataElement;
+        }
+
+        public FixedUnitDataElement OffDataElement
+        {
+            get { return _OffDataElement; }
+        }
+
+        public override bool IsValidFirstChar(char firstCharacter)
+        {
+            return _ValueParameter.IsValidFirstChar(firstCharacter);
+        }
+
+        public override void Parse(ScpiReader reader, ScpiTransaction transaction)
+        {
+            object value = ParseToken(reader.ReadToken());
+            transaction.Add(double.IsNaN((double)value) ? _OffDataElement : DataElement, value);
+        }
+
+        public override object ParseToken(string token)
+        {
+            if (token.Trim().ToUpperInvariant() == "OFF")
+            {
+                return double.NaN;
+            }
+            return _ValueParameter.ParseToken(token);
+        }
+
+        public override string FormatResponse(object value)
+        {
+            return _ValueParameter.FormatResponse(value);
+        }
+    }
+}

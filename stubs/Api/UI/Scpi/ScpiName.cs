@@ -1,0 +1,51 @@
+// Stand-in for the missing host framework (Keysight.Ccl): a SCPI mnemonic with its short and long form.
+using System;
+
+namespace Keysight.Ccl.Api.UI.Scpi
+{
+    /// <summary>
+    /// A mnemonic written in SCPI case, such as "SANalyzer": the short form is the upper-case lead
+    /// ("SAN"), the long form the whole name in upper case ("SANALYZER"). A name with no
+    /// lower-case letter is its own short form.
+    /// </summary>
+    public class ScpiName
+    {
+        public ScpiName(string mnemonic)
+        {
+            if (mnemonic == null)
+                throw new ArgumentNullException("mnemonic");
+            Mnemonic = mnemonic;
+            ShortForm = ShortFormOf(mnemonic).ToUpperInvariant();
+            LongForm = mnemonic.ToUpperInvariant();
+        }
+
+        public string Mnemonic { get; private set; }
+
+        public string ShortForm { get; private set; }
+
+        public string LongForm { get; private set; }
+
+        /// <summary>True when the text is the short or the long form, in any case.</summary>
+        public bool Matches(string text)
+        {
+            return string.Equals(text, ShortForm, StringComparison.OrdinalIgnoreCase)
+                || string.Equals(text, LongForm, StringComparison.OrdinalIgnoreCase);
+        }
+
+        public override string ToString()
+        {
+            return Mnemonic;
+        }
+
+        /// <summary>The text before the first lower-case letter, or all of it when there is none.</summary>
+        public static string ShortFormOf(string mnemonic)
+        {
+            for (int i = 0; i < mnemonic.Length; i++)
+            {
+                if (char.IsLower(mnemonic[i]))
+                    return mnemonic.Substring(0, i);
+            }
+            return mnemonic;
+        }
+    }
+}
