@@ -544,7 +544,7 @@ namespace Keysight.SA.Data
 			EnumValueAttributeEntry entry = EnumAttribCache.DefaultInstance.GetEnumValueEntry (value);
 
 			EnumMemberInfo info = new EnumMemberInfo (entry.Value, entry.GuiName, displayNameGetMethod,
-				entry.ScpiName, valueInt, true, true);
+				entry.ScpiName, valueInt, enabled, enabled);
 
 			Add (info);
 		}
