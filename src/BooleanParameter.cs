@@ -69,7 +69,7 @@ namespace Keysight.SA.Data
 		{
 			get
 			{
-				return (bool)base.PreviousValueAsObject;
+				return base.PreviousValueAsObject as bool?;
 			}
 		}
 

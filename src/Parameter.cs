@@ -88,9 +88,9 @@ namespace Keysight.SA.Data
         public virtual object Validate(object value)
         {
             // The value is first converted to the data element's type, then moved to the nearest
-            // value within the limits.
+            // value within the limits, and given back in the parameter's type.
             object closestValue = DataElement.Constrain(ParameterToDataElementType(value));
-            return closestValue;
+            return DataElementToParameterType(closestValue);
         }
 
         /// <summary>
