@@ -55,10 +55,17 @@ namespace Keysight.Ccl.Api.UI
             return value;
         }
 
-        /// <summary>True when the value would be stored as it is.</summary>
+        /// <summary>True when the value would be stored as it is; a value the element refuses is not.</summary>
         public virtual bool IsWithinConstraints(object value)
         {
-            return Equals(Constrain(value), value);
+            try
+            {
+                return Equals(Constrain(value), value);
+            }
+            catch (InstrumentException)
+            {
+                return false;
+            }
         }
 
         /// <summary>Stores a value that is already constrained.</summary>

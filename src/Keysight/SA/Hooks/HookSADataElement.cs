@@ -83,12 +83,21 @@ namespace Keysight.SA.Hooks
 
         protected static object Constrain(DataElement element, object value, SessionId sessionId)
         {
-            return element.Constrain(value);
+            return Constrain(element, value);
         }
 
+        /// <summary>
+        /// The value the element would hold. A whole number handed to a numeric element comes back
+        /// as a whole number, as the int settings keep their values.
+        /// </summary>
         protected static object Constrain(DataElement element, object value)
         {
-            return element.Constrain(value);
+            object result = element.Constrain(value);
+            if (value is int && element is DoubleDataElement)
+            {
+                result = Convert.ToInt32(result);
+            }
+            return result;
         }
 
         public static bool IsWithinConstraints(DataElement element, object value)
