@@ -54,7 +54,7 @@ namespace Keysight.SA.Data
         protected override IParameter CreateParameter()
         {
             // Elements share this array's Members table instance rather than a copy.
-            EnumParameter parameter = new EnumParameter(this.m_enumType, WrapAround, null);
+            EnumParameter parameter = new EnumParameter(this.m_enumType, false, null) { WrapAround = WrapAround };
             parameter.DefaultValue = DefaultValue;
             parameter.Key = Key;
             parameter.Enabled = Enabled;
@@ -217,7 +217,7 @@ namespace Keysight.SA.Data
         }
         protected override IParameter CreateParameter()
         {
-            EnumParameter<TVal> parameter = new EnumParameter<TVal>(WrapAround, null);
+            EnumParameter<TVal> parameter = new EnumParameter<TVal>(false, null) { WrapAround = WrapAround };
             parameter.DefaultValue = DefaultValue;
             parameter.Key = Key;
             parameter.Enabled = Enabled;
