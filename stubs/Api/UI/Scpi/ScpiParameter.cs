@@ -208,13 +208,17 @@ namespace Keysight.Ccl.Api.UI.Scpi
                     throw new InstrumentException(ScpiStatusNumber.InvalidSuffix);
                 return DataElement.ConvertFrom(number, current);
             }
+            // A unit named in full ("MHZ") wins over a prefix on another unit ("M" + "HZ").
+            foreach (Enum unit in Enum.GetValues(current.GetType()))
+            {
+                if (suffix == UnitMnemonic(unit))
+                    return DataElement.ConvertFrom(number, unit);
+            }
             foreach (Enum unit in Enum.GetValues(current.GetType()))
             {
                 string name = UnitMnemonic(unit);
                 if (name.Length == 0)
                     continue;
-                if (suffix == name)
-                    return DataElement.ConvertFrom(number, unit);
                 if (UnitInfo.PrefixAllowed(unit) && suffix.EndsWith(name, StringComparison.Ordinal))
                 {
                     double multiplier = ScpiPrefixMultiplier(suffix.Substring(0, suffix.Length - name.Length));
