@@ -690,7 +690,7 @@ namespace Keysight.SA.Data
 			{
 				object current = DataElementToParameterType(DataElement.Value);
 				object adjusted = AdjustValue(current);
-				if (!current.Equals(adjusted))
+				if (!Equals(current, adjusted))
 					DataElement.Value = ParameterToDataElementType(adjusted);
 
 				OnValueChanged(e);

@@ -208,12 +208,12 @@ namespace Keysight.SA.Data
                 object newValue = e.NewValue;
                 // Int elements keep int values but the hook reports doubles. Without this
                 // truncation, 5 and 5.0 would compare unequal and raise ValueChanged every time.
-                if(_PreviousValue.GetType() == typeof(int) && newValue.GetType() == typeof(double))
+                if(_PreviousValue is int && newValue is double)
                 {
                     newValue = (int)(double)newValue;
                 }
 
-                if (newValue.Equals(_PreviousValue))
+                if (Equals(newValue, _PreviousValue))
                 {
                     OnValueNotChanged(EventArgs.Empty);
                     onValueNotChangedCalled = true;

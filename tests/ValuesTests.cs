@@ -302,6 +302,10 @@ namespace Keysight.SA.Data.Tests
             Assert.Same(value, parameter.Value);
             parameter.Value = "text";
             Assert.Equal("text", parameter.Value);
+            parameter.Value = null;
+            Assert.Null(parameter.Value);
+            parameter.Value = value;
+            Assert.Same(value, parameter.Value);
         }
 
         #endregion
