@@ -79,10 +79,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
 
     /// <summary>
     /// One mnemonic of the tree, written in SCPI case. A mnemonic in brackets ("[SENSe]") is a
-    /// default node that a header may leave out.
+    /// default node that a header may leave out; one ending in a single 1 ("HCOPy1") also answers
+    /// without it and reads "HCOPy1|HCOPy".
     /// </summary>
     public class ScpiNode
     {
+        private static readonly char[] Digits = "0123456789".ToCharArray();
         private readonly string _Mnemonic;
         private readonly ArrayList _Children = new ArrayList();
 
@@ -95,17 +97,16 @@ namespace Keysight.Ccl.Api.UI.Scpi
         {
             if (mnemonic == null)
                 throw new ArgumentNullException("mnemonic");
+            int last = mnemonic.Length - 1;
+            if (last > 0 && mnemonic[last] == '1' && !char.IsDigit(mnemonic[last - 1]))
+                mnemonic += "|" + mnemonic.Substring(0, last);
             _Mnemonic = mnemonic;
             Command = command;
             Query = query;
             CustomerVisible = true;
             string bare = mnemonic.Trim('[', ']');
             IsDefault = bare.Length != mnemonic.Length;
-            Name = new ScpiName(bare.Length == 0 ? "ROOT" : bare);
         }
-
-        /// <summary>The mnemonic without brackets, with its short and long form.</summary>
-        public ScpiName Name { get; private set; }
 
         public bool IsDefault { get; private set; }
 
@@ -126,13 +127,26 @@ namespace Keysight.Ccl.Api.UI.Scpi
 
         public bool CustomerVisible { get; set; }
 
-        /// <summary>The child with this mnemonic, brackets left out, in any case; null when there is none.</summary>
+        /// <summary>The names the node answers to, without brackets: "HCOPy1", "HCOPy".</summary>
+        private string[] Alternatives
+        {
+            get { return _Mnemonic.Trim('[', ']').Split('|'); }
+        }
+
+        /// <summary>The short form of a name in upper case with its digits: "HCOPy1" gives "HCOP1".</summary>
+        private static string ShortForm(string name)
+        {
+            string letters = name.TrimEnd(Digits);
+            return ScpiName.ShortFormOf(letters).ToUpperInvariant() + name.Substring(letters.Length);
+        }
+
+        /// <summary>The child with this name, brackets left out, in any case; null when there is none.</summary>
         public ScpiNode FindChild(string mnemonic)
         {
             string bare = mnemonic.Trim('[', ']');
             foreach (ScpiNode child in _Children)
             {
-                if (string.Equals(child.Name.Mnemonic, bare, StringComparison.OrdinalIgnoreCase))
+                if (Array.Exists(child.Alternatives, a => string.Equals(a, bare, StringComparison.OrdinalIgnoreCase)))
                     return child;
             }
             return null;
@@ -150,16 +164,19 @@ namespace Keysight.Ccl.Api.UI.Scpi
         }
 
         /// <summary>
-        /// Adds a child. When a sibling has the same short form the child is still added, and an
-        /// ArgumentException then reports the collision.
+        /// Adds a child. When a sibling answers to one of its short forms the child is still added,
+        /// and an ArgumentException then reports the collision.
         /// </summary>
         public void AddChild(ScpiNode child)
         {
             ScpiNode collision = null;
             foreach (ScpiNode sibling in _Children)
             {
-                if (sibling.Name.ShortForm == child.Name.ShortForm)
-                    collision = sibling;
+                foreach (string name in child.Alternatives)
+                {
+                    if (Array.Exists(sibling.Alternatives, a => ShortForm(a) == ShortForm(name)))
+                        collision = sibling;
+                }
             }
             child.Parent = this;
             _Children.Add(child);
@@ -184,6 +201,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
         {
             return _Mnemonic;
         }
+
+        /// <summary>True when one of its names has this short form, digits left out ("HCOP" for "HCOPy1").</summary>
+        internal bool HasShortForm(string shortForm)
+        {
+            return Array.Exists(Alternatives, a => string.Equals(ShortForm(a).TrimEnd(Digits), shortForm, StringComparison.OrdinalIgnoreCase));
+        }
     }
 
     /// <summary>A tree of SCPI nodes under one root.</summary>
@@ -198,12 +221,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
 
         /// <summary>
         /// Walks short forms ("FREQ:CENT") from the root, passing through default nodes where no
-        /// child matches; null when the path leads nowhere. An empty path gives the root.
+        /// child matches; null when the path leads nowhere or is empty.
         /// </summary>
         public ScpiNode FindNode(string minimumPath)
         {
             if (string.IsNullOrEmpty(minimumPath))
-                return Root;
+                return null;
             return FindNode(Root, minimumPath.Split(':'), 0);
         }
 
@@ -213,7 +236,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                 return node;
             foreach (ScpiNode child in node.Children)
             {
-                if (string.Equals(child.Name.ShortForm, parts[index], StringComparison.OrdinalIgnoreCase))
+                if (child.HasShortForm(parts[index]))
                 {
                     ScpiNode found = FindNode(child, parts, index + 1);
                     if (found != null)
