@@ -1,4 +1,8 @@
 using System;
+using System.Linq;
+using Keysight.Ccl.Api.UI;
+using Keysight.Ccl.Api.UI.UIAdapters;
+using Keysight.Ccl.Api.UI.Scpi;
 
 
 namespace Keysight.SA.Data
@@ -6,7 +10,7 @@ namespace Keysight.SA.Data
     /// <summary>
     /// Class used to wrap user callbacks
     /// </summary>
-    public class OverlappedCommand
+    public class OverlappedCommand : ScpiFactoryObject
     {
         private Delegate m_callbackDelegate;
         private object[] m_methodParameters;
@@ -50,6 +54,21 @@ namespace Keysight.SA.Data
         public object[] GetScpiParameters()
         {
             return m_scpiParameters;
+        }
+
+        /// <summary>
+        /// As for ImmediateAction: the method parameters are settings, whose values the callback
+        /// receives, and the SCPI parameters are ScpiParameters. It can never be queried.
+        /// </summary>
+        protected override CdfExtensions.SAScpiCommand OnCreateScpiCommand(CdfExtensions.SANumericSuffixDataElement numericSuffix)
+        {
+            var action = new CommandUIAction(m_callbackDelegate, null, m_methodParameters?.Cast<IScpiSetting>().ToArray());
+            return new CdfExtensions.SAScpiCommand(this, m_scpiParameters?.Cast<ScpiParameter>().ToArray(), action, null);
+        }
+
+        protected override ScpiQuery OnCreateScpiQuery(CdfExtensions.SANumericSuffixDataElement numericSuffix)
+        {
+            throw new InvalidOperationException("An OverlappedCommand cannot be queried.");
         }
     }
 }

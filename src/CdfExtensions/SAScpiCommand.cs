@@ -29,7 +29,7 @@ namespace Keysight.SA.Data.CdfExtensions
         /// All public constructors pass through here; only the parameter-array constructor supplies
         /// a numeric suffix element, the others pass null.
         /// </summary>
-        private SAScpiCommand(IScpiFactoryObject scpiFactoryObject, ScpiParameter[] scpiParameters,
+        internal SAScpiCommand(IScpiFactoryObject scpiFactoryObject, ScpiParameter[] scpiParameters,
             CommandUIAction commandUIAction, SANumericSuffixDataElement numericSuffixDataElement) : 
             base(scpiParameters, commandUIAction)
         {
