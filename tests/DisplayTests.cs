@@ -301,12 +301,12 @@ namespace Keysight.SA.Data.Tests
 
             amplitude.AmplitudeUnit = unit;
             Assert.Equal("-10.000 dBm", amplitude.ToString());
+            int afterBound = raised;
             unit.Value = AntennaAmplitudeUnit.Volt;
             Assert.Equal("70.711 mV", amplitude.ToString());
             Assert.Equal("{0:A5}V", amplitude.FormatString);
-            int afterBound = raised;
             amplitude.Impedance.Value = 75;
-            Assert.Equal(afterBound + 1, raised);
+            Assert.Equal(afterBound + 2, raised);
 
             ImpedanceParameter impedance = (ImpedanceParameter)amplitude.Impedance;
             amplitude.AmplitudeUnit = null;
