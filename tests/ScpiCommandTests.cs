@@ -56,6 +56,9 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal("1500000000", Run(":sense:frequency:center?"));
             Run(":SENS:FREQ:CENT 100 KHZ;CENT?");
             Assert.Equal(1e5, center.Value);
+            var copies = new IntParameter();
+            Build(copies, ":HCOPy1:COPies");
+            Assert.Equal("2", Run(":HCOP1:COP 2;:HCOPY:COP?"));
             Assert.Empty(_Session.Errors);
         }
 

@@ -6,16 +6,20 @@ namespace Keysight.Ccl.Api.UI.Scpi
     /// <summary>
     /// A mnemonic written in SCPI case, such as "SANalyzer": the short form is the upper-case lead
     /// ("SAN"), the long form the whole name in upper case ("SANALYZER"). A name with no
-    /// lower-case letter is its own short form.
+    /// lower-case letter is its own short form. Trailing digits belong to both forms: "TRACe1"
+    /// gives "TRAC1" and "TRACE1".
     /// </summary>
     public class ScpiName
     {
+        private static readonly char[] Digits = "0123456789".ToCharArray();
+
         public ScpiName(string mnemonic)
         {
             if (mnemonic == null)
                 throw new ArgumentNullException("mnemonic");
             Mnemonic = mnemonic;
-            ShortForm = ShortFormOf(mnemonic).ToUpperInvariant();
+            string letters = mnemonic.TrimEnd(Digits);
+            ShortForm = (ShortFormOf(letters) + mnemonic.Substring(letters.Length)).ToUpperInvariant();
             LongForm = mnemonic.ToUpperInvariant();
         }
 

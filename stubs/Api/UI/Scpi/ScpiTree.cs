@@ -133,12 +133,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
             get { return _Mnemonic.Trim('[', ']').Split('|'); }
         }
 
-        /// <summary>The short form of a name in upper case with its digits: "HCOPy1" gives "HCOP1".</summary>
-        private static string ShortForm(string name)
-        {
-            string letters = name.TrimEnd(Digits);
-            return ScpiName.ShortFormOf(letters).ToUpperInvariant() + name.Substring(letters.Length);
-        }
 
         /// <summary>The child with this name, brackets left out, in any case; null when there is none.</summary>
         public ScpiNode FindChild(string mnemonic)
@@ -174,7 +168,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
             {
                 foreach (string name in child.Alternatives)
                 {
-                    if (Array.Exists(sibling.Alternatives, a => ShortForm(a) == ShortForm(name)))
+                    if (Array.Exists(sibling.Alternatives, a => new ScpiName(a).ShortForm == new ScpiName(name).ShortForm))
                         collision = sibling;
                 }
             }
@@ -205,7 +199,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
         /// <summary>True when one of its names has this short form, digits left out ("HCOP" for "HCOPy1").</summary>
         internal bool HasShortForm(string shortForm)
         {
-            return Array.Exists(Alternatives, a => string.Equals(ShortForm(a).TrimEnd(Digits), shortForm, StringComparison.OrdinalIgnoreCase));
+            return Array.Exists(Alternatives, a => string.Equals(new ScpiName(a).ShortForm.TrimEnd(Digits), shortForm, StringComparison.OrdinalIgnoreCase));
         }
     }
 
