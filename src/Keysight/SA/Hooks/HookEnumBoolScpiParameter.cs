@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using Keysight.Ccl.Api.UI;
 using Keysight.Ccl.Api.UI.Scpi;
 
@@ -23,21 +22,7 @@ namespace Keysight.SA.Hooks
 
         public override object ParseToken(string token)
         {
-            string text = token.Trim().ToUpperInvariant();
-            if (text == "ON")
-            {
-                return _OnValue;
-            }
-            if (text == "OFF")
-            {
-                return _OffValue;
-            }
-            double number;
-            if (double.TryParse(text, NumberStyles.Float, CultureInfo.InvariantCulture, out number))
-            {
-                return Math.Round(number) != 0 ? _OnValue : _OffValue;
-            }
-            throw new Keysight.Ccl.Api.InstrumentException(Keysight.Ccl.Api.ScpiStatusNumber.DataTypeError);
+            return BoolParameter.ParseBoolean(token) ? _OnValue : _OffValue;
         }
 
         public override string FormatResponse(object value)

@@ -90,7 +90,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
                     return node;
                 foreach (ScpiNode child in node.Children)
                 {
-                    ScpiNode found = IsDefault(child) ? Walk(child, mnemonics, index, isQuery) : null;
+                    ScpiNode found = child.IsDefault ? Walk(child, mnemonics, index, isQuery) : null;
                     if (found != null)
                         return found;
                 }
@@ -112,7 +112,7 @@ namespace Keysight.Ccl.Api.UI.Scpi
             }
             foreach (ScpiNode child in node.Children)
             {
-                if (IsDefault(child))
+                if (child.IsDefault)
                 {
                     ScpiNode found = Walk(child, mnemonics, index, isQuery);
                     if (found != null)
@@ -125,11 +125,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
             return null;
         }
 
-        private static bool IsDefault(ScpiNode node)
-        {
-            return node.ToString().StartsWith("[", StringComparison.Ordinal);
-        }
-
         /// <summary>
         /// True when the header mnemonic names the node in its short or long form; a node with a
         /// numeric suffix also takes trailing digits, given back as the suffix.
@@ -137,29 +132,18 @@ namespace Keysight.Ccl.Api.UI.Scpi
         private static bool Matches(ScpiNode node, string mnemonic, out int? suffix)
         {
             suffix = null;
-            foreach (string alternative in node.ToString().Trim('[', ']').Split('|'))
-            {
-                if (alternative.Length > 0 && new ScpiName(alternative).Matches(mnemonic))
-                    return true;
-            }
+            if (node.Answers(mnemonic))
+                return true;
             if (node.NumericSuffix == null)
                 return false;
 
             int digits = mnemonic.Length;
             while (digits > 0 && char.IsDigit(mnemonic[digits - 1]))
                 digits--;
-            if (digits == mnemonic.Length || digits == 0)
+            if (digits == mnemonic.Length || digits == 0 || !node.Answers(mnemonic.Substring(0, digits)))
                 return false;
-            string name = mnemonic.Substring(0, digits);
-            foreach (string alternative in node.ToString().Trim('[', ']').Split('|'))
-            {
-                if (alternative.Length > 0 && new ScpiName(alternative).Matches(name))
-                {
-                    suffix = int.Parse(mnemonic.Substring(digits), CultureInfo.InvariantCulture);
-                    return true;
-                }
-            }
-            return false;
+            suffix = int.Parse(mnemonic.Substring(digits), CultureInfo.InvariantCulture);
+            return true;
         }
 
         /// <summary>Sets the node's suffix element; a left-out suffix means the minimum or 1.</summary>

@@ -311,6 +311,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
 
         public override object ParseToken(string token)
         {
+            return ParseBoolean(token);
+        }
+
+        /// <summary>ON or a number that rounds to non-zero is true, OFF or 0 false.</summary>
+        public static bool ParseBoolean(string token)
+        {
             string upper = token.Trim().ToUpperInvariant();
             if (upper == "ON")
                 return true;

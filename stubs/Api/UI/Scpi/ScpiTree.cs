@@ -196,6 +196,12 @@ namespace Keysight.Ccl.Api.UI.Scpi
             return _Mnemonic;
         }
 
+        /// <summary>True when the header mnemonic is one of its names in short or long form, in any case.</summary>
+        internal bool Answers(string mnemonic)
+        {
+            return Array.Exists(Alternatives, a => a.Length > 0 && new ScpiName(a).Matches(mnemonic));
+        }
+
         /// <summary>True when one of its names has this short form, digits left out ("HCOP" for "HCOPy1").</summary>
         internal bool HasShortForm(string shortForm)
         {
