@@ -24,12 +24,7 @@ namespace Keysight.Ccl.Api
         public bool Disabled
         {
             get { return _Disabled; }
-            set
-            {
-                _Disabled = value;
-                foreach (AsynchronousDisableGroupMember member in _Members.ToArray())
-                    member.Refresh();
-            }
+            set { _Disabled = value; }
         }
 
         public ScpiStatusNumber DisabledErrorNumber { get; set; }
@@ -51,14 +46,12 @@ namespace Keysight.Ccl.Api
                 _Members.Add(member);
                 member.Groups.Add(this);
             }
-            member.Refresh();
         }
 
         public void Remove(AsynchronousDisableGroupMember member)
         {
             _Members.Remove(member);
             member.Groups.Remove(this);
-            member.Refresh();
         }
     }
 
@@ -85,14 +78,6 @@ namespace Keysight.Ccl.Api
         public DisableGroup DisablingGroup
         {
             get { return Groups.Find(g => g.Disabled); }
-        }
-
-        public event EventHandler DisabledChanged;
-
-        internal void Refresh()
-        {
-            if (DisabledChanged != null)
-                DisabledChanged(this, EventArgs.Empty);
         }
     }
 }

@@ -20,12 +20,9 @@ namespace Keysight.Ccl.Api.UI
             if (defaultValue == null)
                 throw new ArgumentNullException("defaultValue");
             EnumType = defaultValue.GetType();
-            IsInternal = isInternal;
         }
 
         public Type EnumType { get; private set; }
-
-        public bool IsInternal { get; private set; }
 
         /// <summary>The member that disable groups use to switch a value off; the same one each time.</summary>
         public AsynchronousDisableGroupMember GetDisableGroupMember(Enum value)
@@ -43,7 +40,7 @@ namespace Keysight.Ccl.Api.UI
             }
         }
 
-        public bool IsEnabled(Enum value)
+        private bool IsEnabled(Enum value)
         {
             AsynchronousDisableGroupMember member;
             lock (_Members)

@@ -123,7 +123,6 @@ namespace Keysight.Ccl.Api.UI.UIAdapters
             if (unitElement == null)
                 throw new ArgumentNullException("unitElement");
             UnitElement = unitElement;
-            FormatPerUnit = formatPerUnit;
         }
 
         public new QuantityDataElement Element
@@ -132,8 +131,6 @@ namespace Keysight.Ccl.Api.UI.UIAdapters
         }
 
         public EnumDataElement UnitElement { get; private set; }
-
-        public IDictionary<Enum, string> FormatPerUnit { get; private set; }
 
         public Enum Unit
         {
