@@ -73,14 +73,7 @@ namespace Keysight.SA.Hooks
             var scpiTransaction = (ScpiTransaction)transaction;
             object value = parameter.ParseToken(scpiReader.ReadToken());
             var offParameter = parameter as HookQuantityOffParameter;
-            if (offParameter != null && double.IsNaN((double)value))
-            {
-                scpiTransaction.Add(offParameter.OffDataElement, value);
-            }
-            else
-            {
-                scpiTransaction.Add(dataElement, value);
-            }
+            scpiTransaction.Add(offParameter != null ? offParameter.ElementFor(value) : dataElement, value);
 
             bool more = scpiReader.ReadSeparator();
             if (!more && !isLastField)

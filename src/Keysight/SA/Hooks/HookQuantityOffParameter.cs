@@ -31,7 +31,15 @@ namespace Keysight.SA.Hooks
         public override void Parse(ScpiReader reader, ScpiTransaction transaction)
         {
             object value = ParseToken(reader.ReadToken());
-            transaction.Add(double.IsNaN((double)value) ? _OffDataElement : DataElement, value);
+            transaction.Add(ElementFor(value), value);
+        }
+
+        /// <summary>
+        /// The element a parsed value is kept in: the off element for OFF (NaN), else the dB element.
+        /// </summary>
+        internal DataElement ElementFor(object value)
+        {
+            return double.IsNaN((double)value) ? _OffDataElement : DataElement;
         }
 
         public override object ParseToken(string token)
