@@ -278,12 +278,16 @@ namespace Keysight.SA.Data
         }
 
         /// <summary>
-        /// Disposes the lock. A later GetLock for the same id creates a fresh instance.
+        /// Disposes the lock and drops the id from the level tables. A later GetLock for the same id
+        /// creates a fresh instance.
         /// </summary>
         public static void RemoveLock(uint id)
         {
             ReaderWriterLockSlim rwls;
             _lockDict.TryRemove(id, out rwls);
+            _level0Locks.Remove(id);
+            _level1Locks.Remove(id);
+            _level2Locks.Remove(id);
             if (rwls != null)
             {
                 rwls.Dispose();

@@ -17,7 +17,7 @@ namespace Keysight.SA.Data
 		private Enum m_enumValue;
 		private EnumDisplayNameDelegate m_displayNameDelegate;
 		private string m_displayName;
-		private string m_scpiString;
+		private string m_scpiString = string.Empty;
 		private int m_order;
 
 		/// <summary>

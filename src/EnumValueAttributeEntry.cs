@@ -94,13 +94,13 @@ namespace Keysight.SA.Data
             
 			// Only the first GuiName attribute is used; without one, the enum identifier becomes
 			// the GUI name.
-			GuiNameAttribute[] attrs = (GuiNameAttribute[])fi.GetCustomAttributes(typeof(GuiNameAttribute), false);
+			GuiNameAttribute[] attrs = (GuiNameAttribute[])fi?.GetCustomAttributes(typeof(GuiNameAttribute), false);
             
 			// check for required enum value attribute                
 			if (attrs == null || attrs.Length == 0)
 			{
 				// if there isn't a GuiName attribute use the name of the enum value instead
-				valueName = Enum.GetName(type, enumValue);
+				valueName = Enum.GetName(type, enumValue) ?? enumValue.ToString();
 			}
 			else
 			{
@@ -122,7 +122,7 @@ namespace Keysight.SA.Data
 
 			FieldInfo fi = enumValue.GetType().GetField(enumValue.ToString());
 			ScpiNameAttribute[] attrs =
-				(ScpiNameAttribute[])fi.GetCustomAttributes(typeof(ScpiNameAttribute), false);
+				(ScpiNameAttribute[])fi?.GetCustomAttributes(typeof(ScpiNameAttribute), false);
 
 			// check for required enum value attribute                
 			if (attrs == null || attrs.Length == 0)

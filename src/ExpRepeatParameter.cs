@@ -61,7 +61,7 @@ namespace Keysight.SA.Data
 		/// </summary>
 		protected override void OnPreset()
 		{
-			Value = DefaultValue;
+			base.OnPreset();
 		}
 	}
 }

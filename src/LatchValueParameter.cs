@@ -39,7 +39,7 @@ namespace Keysight.SA.Data {
             get { return (IParameterArray<UInt64>)this.ParameterArray; }
         }
 
-	    public new ulong PreviousValue => (ulong) base.PreviousValue;
+	    public new ulong PreviousValue => base.PreviousValue == null ? 0 : (ulong) base.PreviousValue;
 
         public void AsyncSetValue(UInt64 value)
         {

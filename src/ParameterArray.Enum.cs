@@ -61,6 +61,7 @@ namespace Keysight.SA.Data
             parameter.FormatProvider = null;
             parameter.FormatString = "";
             parameter.Members = Members;
+            parameter.Value = DefaultValue;
             return parameter;
         }
 
@@ -224,6 +225,7 @@ namespace Keysight.SA.Data
             parameter.FormatProvider = null;
             parameter.FormatString = "";
             parameter.Members = Members;
+            parameter.Value = DefaultValue;
             return parameter;
         }
 

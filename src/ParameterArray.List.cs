@@ -22,10 +22,13 @@ namespace Keysight.SA.Data
             ListParameter parameter = new ListParameter();
             parameter.Key = Key;
             parameter.Enabled = Enabled;
-            // Each new element gets the key and enabled state but no default or value from the
-            // array.
+            // Each new element gets the key, the enabled state and the array's default, which is
+            // also its value when the array has one.
             parameter.FormatProvider = null;  //must be null
             parameter.FormatString = "";
+            parameter.DefaultValue = DefaultValue;
+            if (DefaultValue != null)
+                parameter.Value = DefaultValue;
             return parameter;
         }
         public ListValue DefaultValue

@@ -140,12 +140,12 @@ namespace Keysight.SA.Data {
 		}
 
 		/// <summary>
-		/// Size is set before DefaultValue so the new default reaches every element the resize
+		/// DefaultValue is set before Size so the new default reaches every element the resize
 		/// creates.
 		/// </summary>
 		protected virtual void CloneValues(IParameterArray clone) {
-			clone.Size = this.Size;
 			clone.DefaultValue = this.DefaultValue;
+			clone.Size = this.Size;
 		}
 
 		public virtual object DefaultValue {

@@ -46,6 +46,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(3, clone.Size);
             var last = (INumericParameter<TVal>)clone[2];
             Assert.Equal(new[] { min, max, def }, new[] { last.MinValue, last.MaxValue, last.DefaultValue });
+            Assert.Equal(def, last.Value);
         }
 
         [Theory]
@@ -75,7 +76,9 @@ namespace Keysight.SA.Data.Tests
             Assert.False(flag.Value);
             flags.Preset();
             Assert.True(flag.Value);
-            Assert.True(((BooleanParameterArray)flags.CreateSimilarParameterArray())[1].DefaultValue);
+            var flagsClone = (BooleanParameterArray)flags.CreateSimilarParameterArray();
+            Assert.True(flagsClone[1].DefaultValue);
+            Assert.True(flagsClone[1].Value);
 
             var lists = new ListParameterArray { Size = 2 };
             lists.DefaultValue = new ListValue(new double[] { 1, 2 });
@@ -93,6 +96,7 @@ namespace Keysight.SA.Data.Tests
             foreach (EnumParameterArray array in new[] { plain, typed })
             {
                 array.Size = 2;
+                Assert.Equal(SingleCont.Continuous, array[1].Value);
                 array.Preset();
                 Assert.Same(array.Members, array[1].Members);
                 Assert.Equal(SingleCont.Continuous, array[1].Value);

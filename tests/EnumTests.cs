@@ -122,6 +122,7 @@ namespace Keysight.SA.Data.Tests
             Assert.False(table[Detector.Sample].DefaultEnableState);
             Assert.Null(table[Detector.Peak]);
             Assert.Equal("Dyn Normal", table[Detector.Normal].DisplayName);
+            Assert.Equal("", new EnumMemberInfo(Detector.Peak, "Pos Peak", null, true).SCPIString);
             Assert.Throws<InstrumentException>(() => detector.Value = Detector.Sample);
 
             detector.Value = Detector.Average;
@@ -171,8 +172,10 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(first, parameter.ToString());
             parameter.Parse(second);
             Assert.Equal(second, parameter.ToString());
+            parameter.Enabled = false;
             parameter.Preset();
             Assert.Equal(first, parameter.ToString());
+            Assert.True(parameter.Enabled);
         }
 
         [Fact]
@@ -209,6 +212,7 @@ namespace Keysight.SA.Data.Tests
             EnumValueAttributeEntry single = cache.GetEnumValueEntry(SingleCont.Continuous);
             Assert.Equal("Continuous", single.GuiName);
             Assert.Null(single.ScpiName);
+            Assert.Equal("42", cache.GetEnumValueEntry((SingleCont)42).GuiName);
         }
     }
 

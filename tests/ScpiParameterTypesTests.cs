@@ -140,7 +140,7 @@ namespace Keysight.SA.Data.Tests
             var list = new ListPowerParameter();
             AddNode("LIST", list);
 
-            Run(":LIST 1 GHZ,-10,10,OFF,NORM,1 MHZ,3 MHZ,1 MS,0, 2.5e9,-20 DBMW,20,6,rrc,10 KHZ,30 KHZ,0.5,-3");
+            Run(":LIST 1 GHZ,-10,10,OFF,NORM,1 MHZ,3 MHZ,1 MS,0, 2.5e9,-20 DBM,20,6,rrc,10 KHZ,30 KHZ,0.5,-3");
             var entries = ((ListPowerParameter.ListPowerEntriesContainer)list.DataElement.Value).ToListPowerEntries();
             Assert.Equal(2, entries.Length);
             Assert.Equal(new object[] { 1e9, -10.0, 10.0, false, 0.0, FilterType.Normal, 1e6, 3e6, 1e-3, 0 }, Fields(entries[0]));
@@ -213,6 +213,7 @@ namespace Keysight.SA.Data.Tests
             var select = new InstrumentSelectParameter(new[] { "SANalyzer", "BASic", "PNOise" }, 0);
             AddNode("INSTrument", select);
 
+            Assert.Equal("SAN", Run(":INST?"));
             Assert.Equal("PNO;BAS", Run(":INST pnoise;:INST?;:INST 'BAS';:INST?"));
             Run(":INST VSA");
             Assert.Equal("BAS", select.DataElement.Value);

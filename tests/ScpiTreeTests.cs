@@ -149,6 +149,7 @@ namespace Keysight.SA.Data.Tests
         [InlineData(null, ":MARKer<2,3>:X", "A3", "The minimum value for a numeric suffix must be 0 or 1")]
         [InlineData(null, ":MARKer<1,x>:X", "A2", "This SCPI string does not have a maximum value")]
         [InlineData(null, ":MARKer<1>:X", "A2", "The size of a numeric suffix must be greater than 1")]
+        [InlineData(null, ":MARKer<x>:X", "A2", "The numeric suffix must be an integer greater than 1", true)]
         [InlineData(null, ":MARKer<3>:X", "D", "The parameter type \"DoubleParameter\" does not support a numeric suffix")]
         [InlineData(null, ":MARKer<3>:X", "IA", "The immediate action is not an array, but the SCPI string indicates that it is")]
         [InlineData(null, ":MARKer<0,3>:X", "A3", "The size of the parameter array does not match the size specified in the SCPI string")]
@@ -158,7 +159,7 @@ namespace Keysight.SA.Data.Tests
         [InlineData(":MARKer<3>:Y", ":MARKer<0,3>:X", "A4", "This node is attempting to redefine an existing numeric suffix range")]
         [InlineData(":MARKer:X", ":MARKer:X", "D", "This node has already been added")]
         [InlineData(":HIDDen<3>:Y", ":HIDDen<>:X", "D", null)]
-        public void SuffixMistakesAreReportedAsErrorsOfTheirString(string first, string second, string kind, string error)
+        public void SuffixMistakesAreReportedAsErrorsOfTheirString(string first, string second, string kind, string error, bool alone = false)
         {
             if (first != null)
                 Add(first, first.Contains("<") ? "A3" : "D");
@@ -167,6 +168,7 @@ namespace Keysight.SA.Data.Tests
             if (error != null)
             {
                 Assert.Contains(string.Format("Error in SCPI string \"{0}\": {1}.", second, error), Messages);
+                Assert.True(!alone || Messages.Length == 1);
                 return;
             }
             Assert.Empty(Messages);

@@ -282,6 +282,7 @@ namespace Keysight.SA.Data.Tests
         public void LatchValueParameterKeepsAnUnsignedRegisterValue()
         {
             var parameter = new LatchValueParameter();
+            Assert.Equal(0UL, parameter.PreviousValue);
 
             parameter.Value = 0x8000000000001234UL;
 
@@ -339,6 +340,10 @@ namespace Keysight.SA.Data.Tests
             Assert.True(DataLock.ExecWriteLock(new List<uint> { second, first }, () => locks[0].IsWriteLockHeld && locks[1].IsWriteLockHeld));
             Assert.True(DataLock.ExecUpgradeableReadLock(new List<uint> { second, first }, () => locks[0].IsUpgradeableReadLockHeld && locks[1].IsUpgradeableReadLockHeld));
             Assert.False(locks[0].IsWriteLockHeld || locks[1].IsUpgradeableReadLockHeld);
+
+            DataLock.RemoveLock(first);
+            var fresh = DataLock.GetLock(first);
+            Assert.True(DataLock.ExecWriteLock(new List<uint> { first }, () => fresh.IsWriteLockHeld));
         }
 
         #endregion

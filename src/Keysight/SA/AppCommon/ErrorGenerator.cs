@@ -342,10 +342,11 @@ namespace Keysight.SA.AppCommon
                     }
 
                     //determine specifier if possible, else error
-                    int specifier = noZeroSpecifier ? 1 : 2;
+                    int specifier;
                     if (!int.TryParse(maxValueSpecifier, out specifier))
                     {
                         _ErrorGenerator.Error("The numeric suffix must be an integer greater than 1");
+                        specifier = noZeroSpecifier ? 1 : 2;
                     }
 
                     //determine size of suffix and validate the result

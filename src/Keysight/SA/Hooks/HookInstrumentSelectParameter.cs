@@ -36,7 +36,7 @@ namespace Keysight.SA.Hooks
 
         public override string FormatResponse(object value)
         {
-            return CharParam.FormatResponse(value);
+            return CharParam.FormatResponse(new ScpiName((string)value).ShortForm);
         }
     }
 }

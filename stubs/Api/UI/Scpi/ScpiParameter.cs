@@ -159,10 +159,10 @@ namespace Keysight.Ccl.Api.UI.Scpi
     }
 
     /// <summary>
-    /// A number with an optional unit: a unit mnemonic of the element's unit enum, with a SCPI
-    /// prefix where the unit takes one ("1.5 GHZ", "10 MS", "-10 DBM"). Without a unit the number
-    /// is in the unit of the unit element when there is one, else in the internal unit. The answer
-    /// is in that same unit, without unit text.
+    /// A number with an optional unit: a unit mnemonic of the element's unit enum, in its short or
+    /// long form, with a SCPI prefix where the unit takes one ("1.5 GHZ", "10 MS", "-10 DBM").
+    /// Without a unit the number is in the unit of the unit element when there is one, else in the
+    /// internal unit. The answer is in that same unit, without unit text.
     /// </summary>
     public class QuantityParameter : ScpiNumericParameter
     {
@@ -211,17 +211,20 @@ namespace Keysight.Ccl.Api.UI.Scpi
             // A unit named in full ("MHZ") wins over a prefix on another unit ("M" + "HZ").
             foreach (Enum unit in Enum.GetValues(current.GetType()))
             {
-                if (suffix == UnitMnemonic(unit))
+                ScpiName name = EnumParameter.MnemonicOf(unit);
+                if (name != null && name.Matches(suffix))
                     return DataElement.ConvertFrom(number, unit);
             }
             foreach (Enum unit in Enum.GetValues(current.GetType()))
             {
-                string name = UnitMnemonic(unit);
-                if (name.Length == 0)
+                ScpiName name = EnumParameter.MnemonicOf(unit);
+                if (name == null || !UnitInfo.PrefixAllowed(unit))
                     continue;
-                if (UnitInfo.PrefixAllowed(unit) && suffix.EndsWith(name, StringComparison.Ordinal))
+                foreach (string form in new[] { name.ShortForm, name.LongForm })
                 {
-                    double multiplier = ScpiPrefixMultiplier(suffix.Substring(0, suffix.Length - name.Length));
+                    if (!suffix.EndsWith(form, StringComparison.Ordinal))
+                        continue;
+                    double multiplier = ScpiPrefixMultiplier(suffix.Substring(0, suffix.Length - form.Length));
                     if (!double.IsNaN(multiplier))
                         return DataElement.ConvertFrom(number * multiplier, unit);
                 }
@@ -235,12 +238,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
             if (double.IsNaN(number) || double.IsInfinity(number))
                 return FormatNumber(number);
             return FormatNumber(DataElement.ConvertTo(number, CurrentUnit));
-        }
-
-        private static string UnitMnemonic(Enum unit)
-        {
-            var attribute = UnitInfo.Attribute<ScpiNameAttribute>(unit);
-            return attribute == null || attribute.LongForm == null ? unit.ToString().ToUpperInvariant() : attribute.LongForm.ToUpperInvariant();
         }
     }
 
