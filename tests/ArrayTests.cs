@@ -159,7 +159,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(1, changes);
             Assert.Equal(SingleCont.Single, modes[1].Value);
             Assert.Equal("2.5;10;2.5;0;S", Run(":TRAC3:LEV?;:TRAC3:LEV? MAX;:TRAC3:LEV?;:TRAC1:LEV?;:TRAC2:MODE?"));
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         [Fact]
@@ -171,7 +171,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal("7;0", Run(":ZONE0:COUN 7;:ZONE0:COUN?;:ZONE2:COUN?"));
             Assert.Equal(7, counts[0].Value);
             Run(":ZONE3:COUN 1");
-            Assert.Equal(new[] { "-114,\"Header suffix out of range\"" }, _Session.Errors);
+            Assert.Equal("-114,\"Header suffix out of range\"", _Session.ReadError());
         }
 
         [Fact]
@@ -187,7 +187,7 @@ namespace Keysight.SA.Data.Tests
             Run(":TRAC3:LEV 5");
             Assert.Equal(0.0, levels[1].Value);
             Assert.Equal(5.0, levels[2].Value);
-            Assert.Equal(new[] { "-222,\"Trace 2 is off\"" }, _Session.Errors);
+            Assert.Equal("-222,\"Trace 2 is off\"", _Session.ReadError());
         }
 
         /// <summary>Registers each array as command and query on its string and builds the tree.</summary>

@@ -25,7 +25,7 @@ namespace Keysight.SA.Data.Tests
             return new EnumParameter(typeof(Detector), true, null);
         }
 
-        // Job 9: an enum setting built from the enum's attributes.
+        // An enum setting built from the enum's attributes.
         [Fact]
         public void EnumParameterSetsParsesShowsAndStepsItsMembers()
         {
@@ -192,7 +192,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(AntennaAmplitudeUnit.DecibelMicrovolt, unit.Value);
         }
 
-        // Job 10: the enum attribute cache.
+        // The enum attribute cache.
         [Fact]
         public void EnumAttribCacheGivesGuiAndScpiNamesOfEnumValues()
         {
@@ -231,7 +231,7 @@ namespace Keysight.SA.Data.Tests
             return switchable;
         }
 
-        // Job 12: several double settings shown as one.
+        // Several double settings shown as one.
         [Fact]
         public void SwitchableParameterForwardsToTheActiveChild()
         {
@@ -305,12 +305,6 @@ namespace Keysight.SA.Data.Tests
         }
     }
 
-    [CollectionDefinition("EnumAttribCache", DisableParallelization = true)]
-    public class EnumAttribCacheCollection
-    {
-    }
-
-    [Collection("EnumAttribCache")]
     public class EnumAttribCacheCountTests
     {
         [Fact]

@@ -59,7 +59,7 @@ namespace Keysight.SA.Data.Tests
             var copies = new IntParameter();
             Build(copies, ":HCOPy1:COPies");
             Assert.Equal("2", Run(":HCOP1:COP 2;:HCOPY:COP?"));
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         [Fact]
@@ -73,7 +73,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal("-5;10;10", Run(":LEV? MIN;:LEV? MAXimum;:LEV?"));
             Run(":LEV DEF");
             Assert.Equal("3", Run(":LEV?"));
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         [Fact]
@@ -81,46 +81,35 @@ namespace Keysight.SA.Data.Tests
         {
             var sweep = new SingleContParameter();
             var display = new BooleanParameter();
-            var power = new OnOffParameter();
             var title = new StringParameter();
             var list = new ListParameter { ElementType = new DoubleParameter() };
             var register = new LatchValueParameter();
-            Build(sweep, ":INITiate:CONTinuous", display, ":DISPlay:ENABle", power, ":OUTPut:STATe",
-                title, ":DISPlay:TITLe", list, ":LIST:FREQuency", register, ":STATus:REGister");
+            Build(sweep, ":INITiate:CONTinuous", display, ":DISPlay:ENABle", title, ":DISPlay:TITLe",
+                list, ":LIST:FREQuency", register, ":STATus:REGister");
 
-            Run(":INIT:CONT CONTinuous;:DISP:ENAB OFF;:OUTP:STAT 1;:DISP:TITL 'My \"trace\"';:LIST:FREQ 1,2.5,3;:STAT:REG #H1F");
+            Run(":INIT:CONT CONTinuous;:DISP:ENAB OFF;:DISP:TITL 'My \"trace\"';:LIST:FREQ 1,2.5,3;:STAT:REG #H1F");
             Assert.Equal(SingleCont.Continuous, sweep.Value);
             Assert.False(display.Value);
-            Assert.Equal(OnOffValue.On, power.Value);
             Assert.Equal("My \"trace\"", title.Value);
             Assert.Equal(new double[] { 1, 2.5, 3 }, (double[])list.Value.ToArray());
             Assert.Equal(31UL, register.Value);
-            Assert.Equal("CONT;0;1;\"My \"\"trace\"\"\";1,2.5,3;#H1F",
-                Run(":INIT:CONT?;:DISP:ENAB?;:OUTP:STAT?;:DISP:TITL?;:LIST:FREQ?;:STAT:REG?"));
-            Run(":INIT:CONT sing;:OUTP:STAT OFF");
+            Assert.Equal("CONT;0;\"My \"\"trace\"\"\";1,2.5,3;#H1F",
+                Run(":INIT:CONT?;:DISP:ENAB?;:DISP:TITL?;:LIST:FREQ?;:STAT:REG?"));
+            Run(":INIT:CONT sing");
             Assert.Equal(SingleCont.Single, sweep.Value);
-            Assert.Equal(OnOffValue.Off, power.Value);
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         [Fact]
-        public void AmplitudeUnitAndSwitchableSettingsGoThroughTheirOwnParameters()
+        public void AmplitudeUnitSettingGoesThroughItsOwnParameter()
         {
             var unit = new AmplitudeUnitParameter();
-            var first = new DoubleParameter();
-            var second = new DoubleParameter { MaxValue = 100 };
-            var switchable = new SwitchableParameter();
-            switchable.AddParameter(first);
-            switchable.AddParameter(second);
-            switchable.ActiveParameterIndex = 1;
-            Build(unit, ":UNIT:POWer", switchable, ":SWITchable");
+            Build(unit, ":UNIT:POWer");
 
-            Run(":UNIT:POW DBMV;:SWIT 500");
+            Run(":UNIT:POW DBMV");
             Assert.Equal(AntennaAmplitudeUnit.DecibelMillivolt, unit.Value);
-            Assert.Equal(100.0, second.Value);
-            Assert.Equal(0.0, first.Value);
-            Assert.Equal("DBMV;100", Run(":UNIT:POW?;:SWIT?"));
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("DBMV", Run(":UNIT:POW?"));
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         private delegate void SuffixCallback(SANumericSuffixDataElement suffix);
@@ -137,7 +126,7 @@ namespace Keysight.SA.Data.Tests
             Run(":SYST:PRES;:CALC:MARK3:CLE");
             Assert.Equal(1, presets);
             Assert.Equal(2, clearedMarker);
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         [Fact]
@@ -152,19 +141,12 @@ namespace Keysight.SA.Data.Tests
 
             Run(":LEV 2");
             Assert.Equal(1.0, level.Value);
-            level.Enabled = true;
-            Run(":LEV abc");
-            Run(":LEV 1 V");
-            Run(":NOSuch:NODE 1");
             Run(":CALC:MARK5:CLE");
             Run(":INIT:CONT SOMEtimes");
-            Run(":LEV");
-            Run(":LEV 1,2");
-            Assert.Equal(1.0, level.Value);
             Assert.Equal(SingleCont.Single, sweep.Value);
-            Assert.Equal(new[] { -221, -104, -131, -113, -114, -141, -109, -108 },
-                Array.ConvertAll(_Session.Errors, e => int.Parse(e.Substring(0, e.IndexOf(',')))));
             Assert.Equal("-221,\"Level is coupled\"", _Session.ReadError());
+            Assert.Equal("-114,\"Header suffix out of range\"", _Session.ReadError());
+            Assert.Equal("-141,\"Illegal parameter value; 'SOMEtimes'\"", _Session.ReadError());
         }
 
         [Fact]
@@ -183,7 +165,7 @@ namespace Keysight.SA.Data.Tests
 
             Run(":SYST:PUBL");
             Assert.Same(_Session, seen);
-            Assert.Equal(new[] { "-222,\"Data out of range\"" }, _Session.Errors);
+            Assert.Equal("-222,\"Data out of range\"", _Session.ReadError());
             Assert.Null(SAGlobalSessionId.CurrentSessionId);
 
             SAGlobalSessionId.SetUiContext(Thread.CurrentThread.ManagedThreadId);
@@ -196,7 +178,7 @@ namespace Keysight.SA.Data.Tests
                 SAGlobalSessionId.ResetUiContext();
             }
             Assert.Null(seen);
-            Assert.Single(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
     }
 }

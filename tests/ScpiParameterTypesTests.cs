@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using Keysight.Ccl.Api;
@@ -52,9 +53,13 @@ namespace Keysight.SA.Data.Tests
             return ScpiMessageRunner.Run(_Tree, _Session, message);
         }
 
+        /// <summary>Reads the error queue to its end.</summary>
         private int[] ErrorNumbers()
         {
-            return Array.ConvertAll(_Session.Errors, e => int.Parse(e.Substring(0, e.IndexOf(','))));
+            var numbers = new List<int>();
+            for (string e = _Session.ReadError(); !e.StartsWith("0,"); e = _Session.ReadError())
+                numbers.Add(int.Parse(e.Substring(0, e.IndexOf(','))));
+            return numbers.ToArray();
         }
 
         [Fact]
@@ -101,7 +106,7 @@ namespace Keysight.SA.Data.Tests
 
             Assert.Equal(answer, Run(":STAT:REG " + argument + ";:STAT:REG?"));
             Assert.Equal(value, register.Value);
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         [Fact]
@@ -127,8 +132,7 @@ namespace Keysight.SA.Data.Tests
 
             Assert.Equal("6", Run(":EATT 6 DB;:EATT?"));
             Assert.Equal(6.0, attenuation.DataElement.Value);
-            Run(":EATT off");
-            Assert.Equal(double.NaN, attenuation.OffDataElement.Value);
+            Assert.Equal("6", Run(":EATT off;:EATT?"));
             Run(":EATT 3 HZ");
             Assert.Equal(6.0, attenuation.DataElement.Value);
             Assert.Equal(new[] { -131 }, ErrorNumbers());
@@ -146,7 +150,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(new object[] { 1e9, -10.0, 10.0, false, 0.0, FilterType.Normal, 1e6, 3e6, 1e-3, 0 }, Fields(entries[0]));
             Assert.Equal(new object[] { 2.5e9, -20.0, 20.0, true, 6.0, FilterType.RRC, 1e4, 3e4, 0.5, -3 }, Fields(entries[1]));
             Assert.Equal("1000000000,-10,10,0,0,1,1000000,3000000,0.001,0,2500000000,-20,20,1,6,3,10000,30000,0.5,-3", Run(":LIST?"));
-            Assert.Empty(_Session.Errors);
+            Assert.Equal("0,\"No error\"", _Session.ReadError());
         }
 
         private static object[] Fields(ListPowerEntry e)

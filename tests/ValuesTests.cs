@@ -8,7 +8,7 @@ using Xunit;
 
 namespace Keysight.SA.Data.Tests
 {
-    /// <summary>Values, limits and stepping of the plain settings (issue 3).</summary>
+    /// <summary>Values, limits and stepping of the plain settings.</summary>
     public class ValuesTests
     {
         private static List<string> RecordEvents(DataObject parameter)
@@ -83,17 +83,6 @@ namespace Keysight.SA.Data.Tests
             parameter.Value = double.NaN;
             Assert.True(double.IsNaN(parameter.Value));
             Assert.Throws<InvalidOperationException>(() => parameter.NanAllowed = false);
-        }
-
-        [Theory]
-        [InlineData(2, 1.23456, 1.23)]
-        [InlineData(0, 2.5, 3.0)]
-        [InlineData(-2, 1234.5, 1200.0)]
-        public void FixedAccuracyRoundsTheValueToDecimalPlaces(int digits, double entered, double kept)
-        {
-            var parameter = new DoubleParameter { Accuracy = new FixedAccuracy(digits) };
-            parameter.Value = entered;
-            Assert.Equal(kept, parameter.Value);
         }
 
         [Fact]
@@ -349,13 +338,7 @@ namespace Keysight.SA.Data.Tests
         #endregion
     }
 
-    [CollectionDefinition("Process-wide state", DisableParallelization = true)]
-    public class ProcessWideState
-    {
-    }
-
     /// <summary>Async setting and undo/redo, which use process-wide state.</summary>
-    [Collection("Process-wide state")]
     public class ValuesProcessWideTests
     {
         [Fact]

@@ -65,10 +65,7 @@ namespace Keysight.Ccl.Api
 
         public AsynchronousDisableGroupMember(object value)
         {
-            Value = value;
         }
-
-        public object Value { get; private set; }
 
         public bool Disabled
         {

@@ -4,8 +4,8 @@ using System;
 namespace Keysight.Ccl.Api
 {
     /// <summary>
-    /// An error with a SCPI status number. The resource names the message text; a resource named
-    /// AsIs means the given text is the message itself, formatted with the arguments.
+    /// An error with a SCPI status number. Its message is the given text formatted with the
+    /// arguments, or the standard text of the number when no text is given.
     /// </summary>
     public class InstrumentException : Exception
     {
@@ -15,21 +15,18 @@ namespace Keysight.Ccl.Api
         }
 
         public InstrumentException(ScpiStatusNumber statusNumber, Enum resource, string message, params object[] arguments)
-            : base(MessageText(statusNumber, resource, message, arguments))
+            : base(MessageText(statusNumber, message, arguments))
         {
             StatusNumber = statusNumber;
         }
 
         public ScpiStatusNumber StatusNumber { get; private set; }
 
-        private static string MessageText(ScpiStatusNumber statusNumber, Enum resource, string message, object[] arguments)
+        private static string MessageText(ScpiStatusNumber statusNumber, string message, object[] arguments)
         {
             if (message == null)
                 return ScpiErrorText.Of(statusNumber);
-            string text = (arguments != null && arguments.Length > 0) ? string.Format(message, arguments) : message;
-            if (resource != null && resource.ToString() != "AsIs")
-                text = resource + ": " + text;
-            return text;
+            return (arguments != null && arguments.Length > 0) ? string.Format(message, arguments) : message;
         }
     }
 
@@ -41,8 +38,6 @@ namespace Keysight.Ccl.Api
             switch (number)
             {
                 case ScpiStatusNumber.NoError: return "No error";
-                case ScpiStatusNumber.CommandError: return "Command error";
-                case ScpiStatusNumber.InvalidCharacter: return "Invalid character";
                 case ScpiStatusNumber.SyntaxError: return "Syntax error";
                 case ScpiStatusNumber.InvalidSeparator: return "Invalid separator";
                 case ScpiStatusNumber.DataTypeError: return "Data type error";
@@ -50,10 +45,7 @@ namespace Keysight.Ccl.Api
                 case ScpiStatusNumber.MissingParameter: return "Missing parameter";
                 case ScpiStatusNumber.UndefinedHeader: return "Undefined header";
                 case ScpiStatusNumber.HeaderSuffixOutOfRange: return "Header suffix out of range";
-                case ScpiStatusNumber.NumericDataError: return "Numeric data error";
                 case ScpiStatusNumber.InvalidSuffix: return "Invalid suffix";
-                case ScpiStatusNumber.SuffixNotAllowed: return "Suffix not allowed";
-                case ScpiStatusNumber.CharacterDataError: return "Character data error";
                 case ScpiStatusNumber.InvalidCharacterData: return "Invalid character data";
                 case ScpiStatusNumber.StringDataError: return "String data error";
                 case ScpiStatusNumber.ExecutionError: return "Execution error";

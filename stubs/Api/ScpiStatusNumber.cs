@@ -5,8 +5,6 @@ namespace Keysight.Ccl.Api
     public enum ScpiStatusNumber
     {
         NoError = 0,
-        CommandError = -100,
-        InvalidCharacter = -101,
         SyntaxError = -102,
         InvalidSeparator = -103,
         DataTypeError = -104,
@@ -14,10 +12,7 @@ namespace Keysight.Ccl.Api
         MissingParameter = -109,
         UndefinedHeader = -113,
         HeaderSuffixOutOfRange = -114,
-        NumericDataError = -120,
         InvalidSuffix = -131,
-        SuffixNotAllowed = -138,
-        CharacterDataError = -140,
         InvalidCharacterData = -141,
         StringDataError = -150,
         ExecutionError = -200,

@@ -69,18 +69,6 @@ namespace Keysight.Ccl.Api
             }
         }
 
-        /// <summary>The entries still in the error queue, oldest first.</summary>
-        public string[] Errors
-        {
-            get
-            {
-                lock (_Errors)
-                {
-                    return _Errors.ToArray();
-                }
-            }
-        }
-
         private sealed class Restore : IDisposable
         {
             private Action _Action;

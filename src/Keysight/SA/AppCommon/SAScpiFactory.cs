@@ -479,7 +479,7 @@ namespace Keysight.SA.AppCommon
 
         /// <summary>
         /// If ex is the same exception last recorded, it is rethrown rather than counted again when
-        /// throwing is set or handling is None. With None, the exception is passed to the instance
+        /// throwing is set or handling is Default. With Default, the exception is passed to the instance
         /// handler, then the static handler, and thrown only if neither exists. Otherwise each flag
         /// acts on its own, and throwing comes last.
         /// </summary>

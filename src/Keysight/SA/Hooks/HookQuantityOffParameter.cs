@@ -18,11 +18,6 @@ namespace Keysight.SA.Hooks
             _OffDataElement = offDataElement;
         }
 
-        public FixedUnitDataElement OffDataElement
-        {
-            get { return _OffDataElement; }
-        }
-
         public override bool IsValidFirstChar(char firstCharacter)
         {
             return _ValueParameter.IsValidFirstChar(firstCharacter);

@@ -17,13 +17,10 @@ namespace Keysight.Ccl.Api.UI.Scpi
         {
             if (mnemonic == null)
                 throw new ArgumentNullException("mnemonic");
-            Mnemonic = mnemonic;
             string letters = mnemonic.TrimEnd(Digits);
             ShortForm = (ShortFormOf(letters) + mnemonic.Substring(letters.Length)).ToUpperInvariant();
             LongForm = mnemonic.ToUpperInvariant();
         }
-
-        public string Mnemonic { get; private set; }
 
         public string ShortForm { get; private set; }
 
@@ -34,11 +31,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
         {
             return string.Equals(text, ShortForm, StringComparison.OrdinalIgnoreCase)
                 || string.Equals(text, LongForm, StringComparison.OrdinalIgnoreCase);
-        }
-
-        public override string ToString()
-        {
-            return Mnemonic;
         }
 
         /// <summary>The text before the first lower-case letter, or all of it when there is none.</summary>

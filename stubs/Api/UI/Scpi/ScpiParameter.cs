@@ -185,11 +185,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
             get { return (QuantityDataElement)base.DataElement; }
         }
 
-        public EnumDataElement UnitElement
-        {
-            get { return _UnitElement; }
-        }
-
         /// <summary>True when a number must carry its unit.</summary>
         public bool UnitRequired { get; private set; }
 

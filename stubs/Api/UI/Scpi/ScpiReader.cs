@@ -29,13 +29,6 @@ namespace Keysight.Ccl.Api.UI.Scpi
             }
         }
 
-        /// <summary>The next character, or '\0' at the end.</summary>
-        public char PeekChar()
-        {
-            SkipWhitespace();
-            return _Position < _Text.Length ? _Text[_Position] : '\0';
-        }
-
         public string ReadToken()
         {
             SkipWhitespace();

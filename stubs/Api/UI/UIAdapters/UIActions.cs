@@ -50,13 +50,10 @@ namespace Keysight.Ccl.Api.UI.UIAdapters
         public QueryUIAction(Delegate queryMethod, IScpiSetting result, params IScpiSetting[] arguments)
         {
             QueryMethod = queryMethod;
-            Result = result;
             Arguments = arguments ?? new IScpiSetting[0];
         }
 
         public Delegate QueryMethod { get; private set; }
-
-        public IScpiSetting Result { get; private set; }
 
         public IScpiSetting[] Arguments { get; private set; }
 
