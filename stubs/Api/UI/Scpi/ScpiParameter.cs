@@ -206,13 +206,13 @@ namespace Keysight.Ccl.Api.UI.Scpi
             // A unit named in full ("MHZ") wins over a prefix on another unit ("M" + "HZ").
             foreach (Enum unit in Enum.GetValues(current.GetType()))
             {
-                ScpiName name = EnumParameter.MnemonicOf(unit);
+                ScpiName name = UnitMnemonic(unit);
                 if (name != null && name.Matches(suffix))
                     return DataElement.ConvertFrom(number, unit);
             }
             foreach (Enum unit in Enum.GetValues(current.GetType()))
             {
-                ScpiName name = EnumParameter.MnemonicOf(unit);
+                ScpiName name = UnitMnemonic(unit);
                 if (name == null || !UnitInfo.PrefixAllowed(unit))
                     continue;
                 foreach (string form in new[] { name.ShortForm, name.LongForm })
@@ -233,6 +233,17 @@ namespace Keysight.Ccl.Api.UI.Scpi
             if (double.IsNaN(number) || double.IsInfinity(number))
                 return FormatNumber(number);
             return FormatNumber(DataElement.ConvertTo(number, CurrentUnit));
+        }
+
+        /// <summary>
+        /// The unit's ScpiName, or its whole name in upper case when it has none (no short form is
+        /// read from the case of an enum identifier); null for an empty name.
+        /// </summary>
+        private static ScpiName UnitMnemonic(Enum unit)
+        {
+            var attribute = UnitInfo.Attribute<ScpiNameAttribute>(unit);
+            string text = attribute == null || attribute.LongForm == null ? unit.ToString().ToUpperInvariant() : attribute.LongForm;
+            return text.Length == 0 ? null : new ScpiName(text);
         }
     }
 
