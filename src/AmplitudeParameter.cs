@@ -118,8 +118,15 @@ namespace Keysight.SA.Data {
 				case AntennaAmplitudeUnit.DecibelPicotesla:
 				case AntennaAmplitudeUnit.DecibelGauss:
 				case AntennaAmplitudeUnit.DecibelMicroampereNoConvert:
-					// Per-MHz variants are not in this guard, yet they read Impedance.Value below,
-					// so without an impedance they fail there instead.
+				case AntennaAmplitudeUnit.DecibelMillivoltPerMHz:
+				case AntennaAmplitudeUnit.DecibelMilliamperePerMHz:
+				case AntennaAmplitudeUnit.DecibelMicrovoltPerMHz:
+				case AntennaAmplitudeUnit.DecibelMicroamperePerMHz:
+				case AntennaAmplitudeUnit.DecibelMicrovoltPerMeterPerMHz:
+				case AntennaAmplitudeUnit.DecibelMicroamperePerMeterPerMHz:
+				case AntennaAmplitudeUnit.DecibelPicoteslaPerMHz:
+				case AntennaAmplitudeUnit.DecibelGaussPerMHz:
+				case AntennaAmplitudeUnit.DecibelMicroampereNoConvertPerMHz:
 					if (this.Impedance == null) {
 						throw new InvalidOperationException("This parameter is not bound to an impedance parameter.");
 					}
@@ -175,7 +182,10 @@ namespace Keysight.SA.Data {
 				case AntennaAmplitudeUnit.Watt:
 					valueInDbm = Ccl.Api.UnitConversions.ConvertAmplitudeAndPower.WattToDbm(value);
 					break;
-				// Any unit not listed, such as dBuW, is stored without conversion.
+				case AntennaAmplitudeUnit.DecibelMicrowatt:
+					valueInDbm = value - 30;
+					break;
+				// Any unit not listed is stored without conversion.
 				default:
 					valueInDbm = value;
 					break;
@@ -200,6 +210,15 @@ namespace Keysight.SA.Data {
 				case AntennaAmplitudeUnit.DecibelPicotesla:
 				case AntennaAmplitudeUnit.DecibelGauss:
 				case AntennaAmplitudeUnit.DecibelMicroampereNoConvert:
+				case AntennaAmplitudeUnit.DecibelMillivoltPerMHz:
+				case AntennaAmplitudeUnit.DecibelMilliamperePerMHz:
+				case AntennaAmplitudeUnit.DecibelMicrovoltPerMHz:
+				case AntennaAmplitudeUnit.DecibelMicroamperePerMHz:
+				case AntennaAmplitudeUnit.DecibelMicrovoltPerMeterPerMHz:
+				case AntennaAmplitudeUnit.DecibelMicroamperePerMeterPerMHz:
+				case AntennaAmplitudeUnit.DecibelPicoteslaPerMHz:
+				case AntennaAmplitudeUnit.DecibelGaussPerMHz:
+				case AntennaAmplitudeUnit.DecibelMicroampereNoConvertPerMHz:
 					if (this.Impedance == null) {
 						throw new InvalidOperationException("This parameter is not bound to an impedance parameter.");
 					}
@@ -254,6 +273,9 @@ namespace Keysight.SA.Data {
 					break;
 				case AntennaAmplitudeUnit.Watt:
 					valueInUnit = Ccl.Api.UnitConversions.ConvertAmplitudeAndPower.DbmToWatt(valueInDbm);
+					break;
+				case AntennaAmplitudeUnit.DecibelMicrowatt:
+					valueInUnit = valueInDbm + 30;
 					break;
 				// Any unit not listed is returned as the raw dBm number.
 				default:

@@ -224,19 +224,19 @@ namespace Keysight.SA.Data
 
                 #region determine the native (underlying) type of this enum
                 // determine the underlying system type of enumType
-                if (enumType.UnderlyingSystemType == typeof(int))
+                if (Enum.GetUnderlyingType(enumType) == typeof(int))
                 {
                     this._nativeTypeIsInt = true;
                 }
-                else if (enumType.UnderlyingSystemType == typeof(uint))
+                else if (Enum.GetUnderlyingType(enumType) == typeof(uint))
                 {
                     this._nativeTypeIsUint = true;
                 }
-                else if (enumType.UnderlyingSystemType == typeof(Int64))
+                else if (Enum.GetUnderlyingType(enumType) == typeof(Int64))
                 {
                     this._nativeTypeIsLong = true;
                 }
-                else if (enumType.UnderlyingSystemType == typeof(UInt64))
+                else if (Enum.GetUnderlyingType(enumType) == typeof(UInt64))
                 {
                     this._nativeTypeIsUlong = true;
                 }
@@ -398,8 +398,11 @@ namespace Keysight.SA.Data
                 return;
 
             // Can only cache each enum type ONCE, EVER.
-            if (this._cachedEnums.ContainsKey(enumType))
-                return;
+            lock (_stateLock)
+            {
+                if (this._cachedEnums.ContainsKey(enumType))
+                    return;
+            }
 
             // The entry is built outside the lock so reflection work on different types can run in
             // parallel.

@@ -49,8 +49,7 @@ namespace Keysight.SA.Data
 		public EnumMemberInfo (Enum enumvalue, string name, EnumDisplayNameDelegate displayNameDelegate, string scpiString, bool enabled, bool defaultEnabled = true)
 		{
 			m_enumValue = enumvalue;
-			// The disable group is created before anything reads Enabled, since the Enabled setter
-			// reached through DefaultEnableState below compares against the group's state.
+			// The disable group is created before anything reads or sets its state below.
 			_DisableGroup = CreateDisableGroup (Resources.AsIs, string.Empty);
 			// An empty or null name falls back to the enum member's identifier, so NameInvariant
 			// is never empty for a defined member.
@@ -61,11 +60,9 @@ namespace Keysight.SA.Data
 			// Order defaults to the numeric value of the enum, so unsorted members follow
 			// declaration values; the overloads taking an explicit order replace it afterwards.
 			Order = Convert.ToInt32 (enumvalue);
-			// Sets the initial state directly; the next line then applies defaultEnabled through
-			// Enabled, so the final state always equals defaultEnabled and the enabled argument is
-			// overwritten.
+			// The current state follows enabled, and defaultEnabled is kept for the next preset.
 			_DisableGroup.Disabled = !enabled;
-			DefaultEnableState = defaultEnabled;
+			m_defaultEnableState = defaultEnabled;
 		}
 
 		/// <summary>
@@ -252,12 +249,12 @@ namespace Keysight.SA.Data
 			}
 			set
 			{
-				// The change event fires before the new delegate is stored, so handlers still see
-				// the old DisplayNameGetMethod.
+				// The new delegate is stored before the change event fires, so handlers see it.
 				if (m_displayNameDelegate != value)
+				{
+					m_displayNameDelegate = value;
 					OnDisplayNameGetMethodChanged (EventArgs.Empty);
-
-				m_displayNameDelegate = value;
+				}
 			}
 		}
 
@@ -587,7 +584,7 @@ namespace Keysight.SA.Data
 			{
 				// Writing through the indexer runs the DictionaryBase set hooks, so bindings move
 				// from the old member to the new one.
-				InnerHashtable [enumValue] = value;
+				((IDictionary)this) [enumValue] = value;
 			}
 		}
 
@@ -687,14 +684,14 @@ namespace Keysight.SA.Data
 
 			base.OnSetComplete (key, oldValue, newValue);
 
-			// For a new key DictionaryBase treats the set as an insert, so oldValue here belongs
-			// to an existing entry.
+			// For a new key DictionaryBase passes a null oldValue, which has nothing to unbind.
 			EnumMemberInfo infoOld = (EnumMemberInfo)oldValue;
 			EnumMemberInfo infoNew = (EnumMemberInfo)newValue;
 
 			foreach (EnumParameter param in _Parameters)
 			{
-				infoOld.UnbindParameter(param);
+				if (infoOld != null)
+					infoOld.UnbindParameter(param);
 				infoNew.BindParameter(param);
 			}
 		}

@@ -34,8 +34,8 @@ namespace Keysight.SA.Data
 			_initialized = true;
 
 			Value = value;
-			// Enum values outside the int range make this conversion throw.
-			ValueAsInt = Convert.ToInt32(value);
+			// Enum values outside the int range keep only their low 32 bits here.
+			ValueAsInt = unchecked((int)Convert.ToInt64(value));
 
 			// initial our attribute entries
 			GuiNameAttr = null;

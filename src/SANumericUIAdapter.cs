@@ -177,8 +177,11 @@ namespace Keysight.SA.Data
                 // If the user request that the value be formatted as an integer,
                 // CCL will return an absurdly detailed double value.
                 // We want to make SA unaware of this fact, so we will sanitize
-                // formattedValue accordingly.
-                var numericValue = int.Parse(formattedValue);
+                // formattedValue accordingly. Text that is no whole number, such as the NaN
+                // dashes, is shown as it is.
+                long numericValue;
+                if (!long.TryParse(formattedValue, out numericValue))
+                    return AppendSuffixText(formattedValue);
                 // This re-applies the user's format to the integer. For example, "D3" with the
                 // value 7 gives "007".
                 var asString = string.Format("{0:" + this.Format + "}", numericValue);

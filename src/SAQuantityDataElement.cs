@@ -82,10 +82,10 @@ namespace Keysight.SA.Data {
                     // throws here.
                     HookSetInternalUnit(InnerDataElement, (Enum)Enum.GetValues(value).GetValue(0));
                     HookSetValue(InnerDataElement, currentValue);
-                    OnUnitTypeChanged(EventArgs.Empty);
-                    // _UnitType is assigned only after UnitTypeChanged fires, so handlers still
-                    // read the old UnitType.
+                    // _UnitType is assigned before UnitTypeChanged fires, so handlers read the new
+                    // UnitType.
                     _UnitType = value;
+                    OnUnitTypeChanged(EventArgs.Empty);
                 }
             }
         }

@@ -93,9 +93,10 @@ namespace Keysight.SA.Data
             var parameterCache = new ParameterCache();
             parameterCache.Add("UnitDataElement", unitDataElement);
             CreateInnerUIAdapter(parameterCache);
-            // The new internal element is not subscribed to ValueChanged, so unit changes on it do
-            // not raise UnitChanged.
+            // The subscription moves from the old internal element to the new one.
+            DisconnectUnitDataElement();
             _InternalUnitDataElement = unitDataElement;
+            ConnectUnitDataElement();
         }
 
         public SAEnumDataElement ExternalUnitDataElement

@@ -36,6 +36,7 @@ namespace Keysight.SA.Data
         public SAStringDataElement(string factoryDefaultValue, int minLength, SAIntDataElement maxLengthDataElement, string acceptableChars)
             : base(factoryDefaultValue, CreateParameterCache(minLength, maxLengthDataElement, acceptableChars))
         {
+            maxLengthDataElement.ValueChanged += MaxLengthChangedEventHandler;
         }
 
         /// <summary>

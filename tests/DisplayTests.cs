@@ -129,6 +129,13 @@ namespace Keysight.SA.Data.Tests
         }
 
         [Fact]
+        public void WholeNumberFormatShowsNanAndNumbersPastTheIntRange()
+        {
+            Assert.Equal("---", new DoubleParameter { NanAllowed = true, Value = double.NaN }.FormatValue("{0:D}"));
+            Assert.Equal("3000000000 Hz", new FrequencyParameter { Value = 3e9 }.FormatValue("{0:D}Hz"));
+        }
+
+        [Fact]
         public void SuffixIsAppendedAndTheUnitCanBeHidden()
         {
             var number = new DoubleParameter { Value = 1500, FormattedValueSuffix = "xyz" };
@@ -193,8 +200,16 @@ namespace Keysight.SA.Data.Tests
             timeFreq.Value = 0.0123456;
             Assert.Equal(0.012, timeFreq.Value);
             Assert.Equal("12.0 ms", timeFreq.ToString());
+            Type unitTypeSeen = null;
+            timeFreq.DataElement.UnitTypeChanged += (s, e) => unitTypeSeen = timeFreq.DataElement.UnitType;
 
             timeFreq.InternalUnit = TimeFrequencyUnit.Hertz;
+            Assert.Equal(typeof(FrequencyUnit), unitTypeSeen);
+            int raised = 0;
+            timeFreq.FormattedValueChanged += (s, e) => raised++;
+            timeFreq.FormattingUIAdapter.Unit = FrequencyUnit.kHz;
+            timeFreq.FormattingUIAdapter.Unit = FrequencyUnit.Hertz;
+            Assert.Equal(2, raised);
             timeFreq.FrequencyPrecision = new FixedAccuracy(1);
             timeFreq.Value = 2.4;
             Assert.Equal(2.0, timeFreq.Value);
@@ -221,6 +236,7 @@ namespace Keysight.SA.Data.Tests
         [InlineData(AntennaAmplitudeUnit.DecibelMilliampere, 13.010299956639813)]
         [InlineData(AntennaAmplitudeUnit.DecibelMicroampere, 73.010299956639813)]
         [InlineData(AntennaAmplitudeUnit.DecibelPicowatt, 90)]
+        [InlineData(AntennaAmplitudeUnit.DecibelMicrowatt, 30)]
         [InlineData(AntennaAmplitudeUnit.DecibelMicrovoltPerMeter, Ohm50Dbuv)]
         [InlineData(AntennaAmplitudeUnit.DecibelMillivoltPerMHz, 46.989700043360187)]
         public void AmplitudeConvertsZeroDbmInto50OhmToEachUnitAndBack(AntennaAmplitudeUnit unit, double expected)

@@ -18,6 +18,12 @@ namespace Keysight.SA.Data.Tests
         [GuiName("Average"), ScpiName("AVERage")] Average,
     }
 
+    public enum WideValue : long
+    {
+        Small = 1,
+        Big = 5000000000,
+    }
+
     public class EnumTests
     {
         private static EnumParameter NewDetector()
@@ -123,6 +129,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Null(table[Detector.Peak]);
             Assert.Equal("Dyn Normal", table[Detector.Normal].DisplayName);
             Assert.Equal("", new EnumMemberInfo(Detector.Peak, "Pos Peak", null, true).SCPIString);
+            Assert.False(new EnumMemberInfo(Detector.Peak, "Pos Peak", null, false).Enabled);
             Assert.Throws<InstrumentException>(() => detector.Value = Detector.Sample);
 
             detector.Value = Detector.Average;
@@ -134,6 +141,14 @@ namespace Keysight.SA.Data.Tests
             table[Detector.Normal].DisplayNameGetMethod = value => "Normal now";
             detector.Parse("normal now");
             Assert.Equal(Detector.Normal, detector.Value);
+
+            detector.Value = Detector.Average;
+            table[Detector.Normal] = new EnumMemberInfo(Detector.Normal, "Norm", null, "NORMal", 1, true, true);
+            table[Detector.Normal].Enabled = false;
+            Assert.Throws<InstrumentException>(() => detector.Value = Detector.Normal);
+            ((System.Collections.IDictionary)table)[Detector.Peak] = new EnumMemberInfo(Detector.Peak, "Pk", null, "POSitive", 3, true, true);
+            detector.Value = Detector.Peak;
+            Assert.Equal("Pk", detector.ToString());
         }
 
         [Fact]
@@ -213,6 +228,7 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal("Continuous", single.GuiName);
             Assert.Null(single.ScpiName);
             Assert.Equal("42", cache.GetEnumValueEntry((SingleCont)42).GuiName);
+            Assert.Equal("Big", cache.GetEnumValueEntry(WideValue.Big).GuiName);
         }
     }
 
