@@ -115,10 +115,10 @@ namespace Keysight.SA.Data
                         if (_instance._task != null)
                         {
                             _instance._cancelTokenSource.Cancel();
-                            _instance._task.Wait(10000); // Wait no longer than 10 seconds to end the queue
-                            // Disposing a task that has not finished throws, which can happen if
-                            // the 10 s wait ran out.
-                            _instance._task.Dispose();
+                            // A task still running when the 10 s wait runs out is not disposed,
+                            // since disposing an unfinished task throws.
+                            if (_instance._task.Wait(10000)) // Wait no longer than 10 seconds to end the queue
+                                _instance._task.Dispose();
                             _instance._task = null;
                             _instance._cancelTokenSource.Dispose();
                             _instance._cancelTokenSource = null;

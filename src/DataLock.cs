@@ -38,9 +38,10 @@ namespace Keysight.SA.Data
         private static readonly ConcurrentDictionary<uint, ReaderWriterLockSlim> _lockDict = new ConcurrentDictionary<uint, ReaderWriterLockSlim>();
 
         // Dictionaries for holding locks in the order they must be locked. Level 0 then level 1 and finally level 2.
-        private static readonly Dictionary<uint, ReaderWriterLockSlim> _level0Locks = new Dictionary<uint, ReaderWriterLockSlim>();
-        private static readonly Dictionary<uint, ReaderWriterLockSlim> _level1Locks = new Dictionary<uint, ReaderWriterLockSlim>();
-        private static readonly Dictionary<uint, ReaderWriterLockSlim> _level2Locks = new Dictionary<uint, ReaderWriterLockSlim>();
+        // Like _lockDict, they are concurrent, since threads add and remove ids while others look them up.
+        private static readonly ConcurrentDictionary<uint, ReaderWriterLockSlim> _level0Locks = new ConcurrentDictionary<uint, ReaderWriterLockSlim>();
+        private static readonly ConcurrentDictionary<uint, ReaderWriterLockSlim> _level1Locks = new ConcurrentDictionary<uint, ReaderWriterLockSlim>();
+        private static readonly ConcurrentDictionary<uint, ReaderWriterLockSlim> _level2Locks = new ConcurrentDictionary<uint, ReaderWriterLockSlim>();
 
         /// <summary>
         /// Returns the lock for the id and creates it on first use. Every id fetched here is also
@@ -69,19 +70,19 @@ namespace Keysight.SA.Data
                 case LockLevel.Level0:
                     if (!_level0Locks.ContainsKey(id))
                     {
-                        _level0Locks.Add(id, rwls);
+                        _level0Locks.TryAdd(id, rwls);
                     }
                     break;
                 case LockLevel.Level1:
                     if (!_level1Locks.ContainsKey(id))
                     {
-                        _level1Locks.Add(id, rwls);
+                        _level1Locks.TryAdd(id, rwls);
                     }
                     break;
                 case LockLevel.Level2:
                     if (!_level2Locks.ContainsKey(id))
                     {
-                        _level2Locks.Add(id, rwls);
+                        _level2Locks.TryAdd(id, rwls);
                     }
                     break;
 
@@ -149,7 +150,7 @@ namespace Keysight.SA.Data
 
             try
             {
-                locks = Lock(ids, LockType.UpgradeableRead);
+                Lock(ids, LockType.UpgradeableRead, locks);
                 return body();
             }
             finally
@@ -253,7 +254,7 @@ namespace Keysight.SA.Data
 
             try
             {
-                locks = Lock(ids, LockType.Write);
+                Lock(ids, LockType.Write, locks);
                 body();
             }
             finally
@@ -268,7 +269,7 @@ namespace Keysight.SA.Data
 
             try
             {
-                locks = Lock(ids, LockType.Write);
+                Lock(ids, LockType.Write, locks);
                 return body();
             }
             finally
@@ -285,9 +286,9 @@ namespace Keysight.SA.Data
         {
             ReaderWriterLockSlim rwls;
             _lockDict.TryRemove(id, out rwls);
-            _level0Locks.Remove(id);
-            _level1Locks.Remove(id);
-            _level2Locks.Remove(id);
+            _level0Locks.TryRemove(id, out _);
+            _level1Locks.TryRemove(id, out _);
+            _level2Locks.TryRemove(id, out _);
             if (rwls != null)
             {
                 rwls.Dispose();
@@ -296,13 +297,12 @@ namespace Keysight.SA.Data
 
         /// <summary>
         /// Makes three passes over the ids, one per level, so the acquisition order depends on
-        /// level first and on list position second. The returned list holds only the locks entered
-        /// here, in the order they were taken.
+        /// level first and on list position second. The caller's list gets only the locks entered
+        /// here, in the order they were taken, so the caller releases them even when a later one
+        /// throws.
         /// </summary>
-        private static List<ReaderWriterLockSlim> Lock(List<uint> ids, LockType ltype)
+        private static void Lock(List<uint> ids, LockType ltype, List<ReaderWriterLockSlim> locks)
         {
-            var locks = new List<ReaderWriterLockSlim>();
-
             for (var i = 0; i < ids.Count; i++)
             {
                 ReaderWriterLockSlim rwls = null;
@@ -344,8 +344,6 @@ namespace Keysight.SA.Data
                     locks.Add(rwls);
                 }
             }
-
-            return locks;
         }
 
         /// <summary>

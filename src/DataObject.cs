@@ -315,9 +315,10 @@ namespace Keysight.SA.Data
 			set
 			{
 				if (_DisplayNameDelegate != value)
+				{
+					_DisplayNameDelegate = value;
 					OnDisplayNameGetMethodChanged(EventArgs.Empty);
-
-				_DisplayNameDelegate = value;
+				}
 			}
 		}
 
@@ -614,7 +615,7 @@ namespace Keysight.SA.Data
 
 		protected virtual void SyncOnDynamicQuery(object value)
 		{
-			if (value == DataElementToParameterType(DataElement.Value))
+			if (Equals(value, DataElementToParameterType(DataElement.Value)))
 				return;
 
 			switch (_DynamicGetSyncBehavior)
@@ -624,8 +625,14 @@ namespace Keysight.SA.Data
 				case SyncOnQuery.SilentSync:
 					{
 						this._SilentSet = true;
-						this.ValueAsObject = value;
-						this._SilentSet = false;
+						try
+						{
+							this.ValueAsObject = value;
+						}
+						finally
+						{
+							this._SilentSet = false;
+						}
 						break;
 					}
 				case SyncOnQuery.SyncWithEvents:

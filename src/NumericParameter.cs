@@ -632,7 +632,10 @@ namespace Keysight.SA.Data
             double[] multiplier = { 1e24, 1e21, 1e18, 1e15, 1e12, 1e9, 1e6, 1e3, 1e2, 1e1, 1e-1, 1e-2, 1e-3, 1e-6, 1e-6, 1e-9, 1e-12, 1e-15, 1e-18, 1e-21, 1e-24, 1e0 };
             try
             {
-                totalValue = ParseUnits(parseString, myUnits, multiplier, false);
+                // A plain number is read as it is, so the exponent of "1.5E3" is not taken for
+                // the exa prefix.
+                if (!double.TryParse(parseString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out totalValue))
+                    totalValue = ParseUnits(parseString, myUnits, multiplier, false);
             }
             catch
             {

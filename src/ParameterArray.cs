@@ -278,6 +278,9 @@ namespace Keysight.SA.Data {
 							}
 							if (parameter == null) {
 								parameter = this.CreateParameter();
+								// A new element is keyed as the Key setter names the others.
+								if (this._Key.Length > 0)
+									parameter.Key = String.Format("{0}[{1}]", this._Key, i);
 								if (parameter is DataObject) {
 									((DataObject)(object)parameter).SetParameterArray(this);
 								}

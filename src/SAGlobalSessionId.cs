@@ -89,9 +89,7 @@ namespace Keysight.SA.Data {
                 // Critical stability policy for render engineers:
                 //    If anything in Publish fails, just log a message to the event log and continue processing the command.
                 StringBuilder sb = new StringBuilder();
-                // A null customMessageId throws here, outside the outer try, so it escapes this
-                // method.
-                sb.Append(customMessageId.ToString());
+                sb.Append(customMessageId);
                 if (arguments != null && arguments.Length > 0) {
                     sb.Append("[");
                     for (int i = 0; i < arguments.Length; ++i) {
@@ -209,9 +207,7 @@ namespace Keysight.SA.Data {
                 sb.AppendFormat("{0}: {1}", ex.GetType().Name, ex.Message);
                 sb.AppendLine();
                 sb.AppendLine("Stack Trace:");
-                // AppendFormat treats braces in the stack trace as format items; a FormatException
-                // is swallowed below and the entry is lost.
-                sb.AppendFormat(ex.StackTrace);
+                sb.Append(ex.StackTrace);
                 // WriteEntry may fail if the source is not registered or the process lacks rights;
                 // that failure is swallowed.
                 EventLog.WriteEntry(_eventSource, sb.ToString(), EventLogEntryType.Error);

@@ -134,7 +134,7 @@ namespace Keysight.SA.Data
 
 		/// <summary>
 		/// Handlers attach to the child that is active at subscription time and do not follow later
-		/// switches. Removing after a switch detaches from the new child instead.
+		/// switches. Removing detaches from every child, so a switch in between leaves none behind.
 		/// </summary>
 		public override event EventHandler DefaultValueChanged
 		{
@@ -145,7 +145,8 @@ namespace Keysight.SA.Data
 
 			remove
 			{
-				ActiveParameter.DefaultValueChanged -= value;
+				foreach (DoubleParameter param in _Parameters)
+					param.DefaultValueChanged -= value;
 			}
 		}
 

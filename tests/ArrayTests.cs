@@ -137,6 +137,8 @@ namespace Keysight.SA.Data.Tests
             var array = new DoubleParameterArray { Size = 3 };
             array.Key = "Trace";
             Assert.Equal(new[] { "Trace[0]", "Trace[1]", "Trace[2]" }, Array.ConvertAll(array.Value.ToArray(), e => ((IParameter)e).Key));
+            array.Size = 4;
+            Assert.Equal("Trace[3]", array[3].Key);
             array[2].SaveRecallType = 7;
             Assert.Equal(7, array.SaveRecallType);
             array.SaveRecallType = 9;
@@ -160,6 +162,27 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(SingleCont.Single, modes[1].Value);
             Assert.Equal("2.5;10;2.5;0;S", Run(":TRAC3:LEV?;:TRAC3:LEV? MAX;:TRAC3:LEV?;:TRAC1:LEV?;:TRAC2:MODE?"));
             Assert.Equal("0,\"No error\"", _Session.ReadError());
+        }
+
+        private sealed class LiveLevels : DoubleParameterArray
+        {
+            public object Live;
+            protected override object QueryCallback(int index) { return Live; }
+        }
+
+        [Fact]
+        public void ALiveQueryResultThatIsRefusedLeavesLaterChangesHeard()
+        {
+            var levels = new LiveLevels { Size = 2, Live = double.NaN };
+            var first = (DoubleParameter)levels[0];
+            first.DynamicGetSyncBehavior = SyncOnQuery.SilentSync;
+            Build(levels, ":TRACe<2>:LEVel");
+            int changes = 0;
+            first.ValueChanged += (s, e) => changes++;
+
+            Run(":TRAC1:LEV?");
+            first.Value = 3;
+            Assert.Equal(1, changes);
         }
 
         [Fact]

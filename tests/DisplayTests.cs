@@ -39,6 +39,7 @@ namespace Keysight.SA.Data.Tests
 
         [Theory]
         [InlineData("double", "2.5G", 2.5e9)]
+        [InlineData("double", "1.5E3", 1500)]
         [InlineData("int", "5k", 5000)]
         [InlineData("freq", "1.5 GHz", 1.5e9)]
         [InlineData("time", "10 ms", 0.01)]

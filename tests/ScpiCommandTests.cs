@@ -158,6 +158,7 @@ namespace Keysight.SA.Data.Tests
                 CallbackDelegate = new Action(() =>
                 {
                     seen = SAGlobalSessionId.CurrentSessionId;
+                    SAGlobalSessionId.Publish(StatusSeverity.Warning, null, null);
                     SAGlobalSessionId.Publish(StatusSeverity.Warning, ScpiStatusNumber.DataOutOfRange);
                 })
             };

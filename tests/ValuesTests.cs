@@ -333,6 +333,9 @@ namespace Keysight.SA.Data.Tests
             DataLock.RemoveLock(first);
             var fresh = DataLock.GetLock(first);
             Assert.True(DataLock.ExecWriteLock(new List<uint> { first }, () => fresh.IsWriteLockHeld));
+
+            DataLock.ExecReadLock(first, () => Assert.Throws<LockRecursionException>(() => DataLock.ExecWriteLock(new List<uint> { first, second }, () => { })));
+            Assert.False(locks[1].IsWriteLockHeld);
         }
 
         #endregion
@@ -373,6 +376,28 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(new ListValue(new[] { 1.0, 2.0 }), list.Value);
             Assert.Equal(OnOffValue.On, choice.Value);
             Assert.Equal(9UL, latch.Value);
+        }
+
+        [Fact]
+        public void ResetOutlastsASetThatRunsPastItsWait()
+        {
+            var parameter = new DoubleParameter();
+            var running = new ManualResetEventSlim();
+            var release = new ManualResetEventSlim();
+            parameter.ValueChanged += (s, e) => { running.Set(); release.Wait(); };
+            AsyncSetter old = AsyncSetter.Instance;
+            parameter.AsyncSetValue(1);
+            Assert.True(running.Wait(5000));
+
+            try
+            {
+                AsyncSetter.StaticReset();
+            }
+            finally
+            {
+                release.Set();
+            }
+            Assert.NotSame(old, AsyncSetter.Instance);
         }
 
         [Fact]
