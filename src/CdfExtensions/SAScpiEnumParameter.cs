@@ -139,9 +139,9 @@ namespace Keysight.SA.Data.CdfExtensions
             }
             catch (Exception ex)
             {
-                // Failures are only traced, so construction still succeeds and the parameter may
-                // be left partly or not at all initialized.
+                // Failures are traced and passed on, so no partly initialized parameter is built.
                 Trace.WriteLine(String.Format("{0} while applying short SCPI name workaround: {1}", ex.GetType().Name, ex.Message), GetType().Name);
+                throw;
             }
         }
 

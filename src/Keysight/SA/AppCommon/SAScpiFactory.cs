@@ -96,7 +96,7 @@ namespace Keysight.SA.AppCommon
 
             if (_DebugSwitch.TraceInfo)
             {
-                Debug.WriteLine("scpiExtenderStopWatch: {0}", scpiExtenderStopWatch.Elapsed.ToString());
+                Debug.WriteLine("scpiExtenderStopWatch: {0}", scpiExtenderStopWatch.Elapsed);
             }
 
             scpiExtender.ScpiTable.Clear();
@@ -250,8 +250,9 @@ namespace Keysight.SA.AppCommon
         }
 
         /// <summary>
-        /// Compares position by position. The function returns true only when both lists have the
-        /// same length and every part matches; any mismatch is reported as a collision warning.
+        /// Compares position by position. The function returns true when every part matches and the
+        /// lists have the same length, or the parts past the existing list are optional; any
+        /// mismatch is reported as a collision warning.
         /// </summary>
         private bool AssertFoundNodesMatch(MnemonicParser[] mnemonicParsers, MnemonicPath previewPath,
             List<ScpiNode> existingNodeList, int lastNonOptionalIndex, ErrorGenerator errorGenerator)
@@ -264,7 +265,7 @@ namespace Keysight.SA.AppCommon
                     {//we reach a non-optional mnemonic before the end of the list and there is no match
                         ReportMinimumPathConflict(mnemonicParsers, previewPath, existingNodeList, i, errorGenerator);
                     }
-                    return false;
+                    return i > lastNonOptionalIndex;
                 }
                 if (!AreEquivalent(existingNodeList[i], mnemonicParsers[i]))
                 {//both items exist in each list, but they don't match
@@ -274,9 +275,7 @@ namespace Keysight.SA.AppCommon
             }
             if (existingNodeList.Count > mnemonicParsers.Length)
             {//the existing node list has more nodes and the parsers are all in agreement
-                // The index is one past the last parser, so the report prints "<null>" for both
-                // diverging names.
-                ReportMinimumPathConflict(mnemonicParsers, previewPath, existingNodeList, mnemonicParsers.Length + 1, errorGenerator);
+                ReportMinimumPathConflict(mnemonicParsers, previewPath, existingNodeList, mnemonicParsers.Length, errorGenerator);
                 return false;
             }
             return true;
@@ -290,9 +289,8 @@ namespace Keysight.SA.AppCommon
         private void AssertFinalOptionalNodesMatch(MnemonicParser[] mnemonicParsers, MnemonicPath previewPath,
             List<ScpiNode> existingNodeList, int lastNonOptionalIndex, ErrorGenerator errorGenerator)
         {
-            // This fails when lastNonOptionalIndex is -1, which happens when every part is
-            // optional.
-            ScpiNode nodeToMatch = existingNodeList[lastNonOptionalIndex];
+            // When every part is optional, the default nodes are followed from the root.
+            ScpiNode nodeToMatch = lastNonOptionalIndex < 0 ? _ScpiTree.Root : existingNodeList[lastNonOptionalIndex];
             for (int i = lastNonOptionalIndex + 1; i < mnemonicParsers.Length; i++)
             {
                 nodeToMatch = nodeToMatch.FindDefaultChild();
