@@ -166,14 +166,13 @@ namespace Keysight.SA.Data.Tests
 
         private sealed class LiveLevels : DoubleParameterArray
         {
-            public object Live;
-            protected override object QueryCallback(int index) { return Live; }
+            protected override object QueryCallback(int index) { return double.NaN; }
         }
 
         [Fact]
         public void ALiveQueryResultThatIsRefusedLeavesLaterChangesHeard()
         {
-            var levels = new LiveLevels { Size = 2, Live = double.NaN };
+            var levels = new LiveLevels { Size = 2 };
             var first = (DoubleParameter)levels[0];
             first.DynamicGetSyncBehavior = SyncOnQuery.SilentSync;
             Build(levels, ":TRACe<2>:LEVel");
