@@ -224,19 +224,20 @@ namespace Keysight.SA.Data
 
                 #region determine the native (underlying) type of this enum
                 // determine the underlying system type of enumType
-                if (Enum.GetUnderlyingType(enumType) == typeof(int))
+                Type underlyingType = Enum.GetUnderlyingType(enumType);
+                if (underlyingType == typeof(int))
                 {
                     this._nativeTypeIsInt = true;
                 }
-                else if (Enum.GetUnderlyingType(enumType) == typeof(uint))
+                else if (underlyingType == typeof(uint))
                 {
                     this._nativeTypeIsUint = true;
                 }
-                else if (Enum.GetUnderlyingType(enumType) == typeof(Int64))
+                else if (underlyingType == typeof(Int64))
                 {
                     this._nativeTypeIsLong = true;
                 }
-                else if (Enum.GetUnderlyingType(enumType) == typeof(UInt64))
+                else if (underlyingType == typeof(UInt64))
                 {
                     this._nativeTypeIsUlong = true;
                 }
