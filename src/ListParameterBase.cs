@@ -1,7 +1,0 @@
-using Keysight.Ccl.Api.UI;
-using Keysight.Ccl.Api.UI.Scpi;
-using Keysight.Ccl.Api;
-
-namespace Keysight.SA.Data
-{
-}
