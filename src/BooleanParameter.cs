@@ -17,8 +17,7 @@ namespace Keysight.SA.Data
 
         protected override ScpiParameter OnCreateScpiParameter()
         {
-            var parameter = new BoolParameter(DataElement.InnerDataElement);
-            return parameter;
+            return new BoolParameter(DataElement.InnerDataElement);
         }
 
 		protected SABooleanDataElement DataElement
@@ -148,11 +147,11 @@ namespace Keysight.SA.Data
 #if TRACE
         protected override void AssertValueIsConsistent()
         {
-            bool temp1 = Value;
+            bool currentValue = Value;
             bool cachedValue = DataElement.Value;
             if (InternalCachedValue is bool)
             {
-                bool temp3 = Value;
+                bool valueToCompare = Value;
                 bool anotherPreviouslyCachedValue = (bool)InternalCachedValue;
             }
         }

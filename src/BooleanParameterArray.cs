@@ -24,11 +24,11 @@ namespace Keysight.SA.Data {
 		}
 
 		public bool IsValid(bool value) {
-			return base.IsValid((object)value);
+			return base.IsValid(value);
 		}
 
 		public bool Validate(bool value) {
-			return (bool)base.Validate((object)value);
+			return (bool)base.Validate(value);
 		}
 
 		protected override IParameterArray CreateSimilar() {

@@ -111,29 +111,25 @@ namespace Keysight.SA.Data
 		protected virtual SAScpiCommand OnCreateScpiCommand(ScpiParameter scpiParameter)
 		{
 			var action = new CommandUIAction(null, new ActionMethods(DataElement.ValueMayHaveChanged), null, DataElement.InnerDataElement);
-			var command = new SAScpiCommand(this, scpiParameter, action);
-			return command;
+			return new SAScpiCommand(this, scpiParameter, action);
 		}
 
 		protected sealed override SAScpiCommand OnCreateScpiCommand(SANumericSuffixDataElement numericSuffix)
 		{
-			var command = OnCreateScpiCommand(this._ScpiParameter);
-			return command;
+			return OnCreateScpiCommand(this._ScpiParameter);
 		}
 
 
 		/// <returns>A SCPI query object</returns>
 		protected virtual ScpiQuery OnCreateScpiQuery(ScpiParameter scpiParameter)
 		{
-			var query = new ScpiQuery(null, QueryUIAction.Empty, scpiParameter);
-			return query;
+			return new ScpiQuery(null, QueryUIAction.Empty, scpiParameter);
 		}
 
 		/// <returns>A SCPI query object</returns>
 		protected sealed override ScpiQuery OnCreateScpiQuery(SANumericSuffixDataElement numericSuffix)
 		{
-			var query = OnCreateScpiQuery(this._ScpiParameter);
-			return query;
+			return OnCreateScpiQuery(this._ScpiParameter);
 		}
 
 		/// <summary>
@@ -546,8 +542,8 @@ namespace Keysight.SA.Data
 							break;
 						}
 					}
-					var sb = string.Format("WARNING: Attempted to set the SaveRecallType for the element with index {0} in the parameter array whose key is \"{1}\".", index, this.ParameterArray.Key);
-					System.Diagnostics.Trace.WriteLine(sb);
+					var warning = string.Format("WARNING: Attempted to set the SaveRecallType for the element with index {0} in the parameter array whose key is \"{1}\".", index, this.ParameterArray.Key);
+					System.Diagnostics.Trace.WriteLine(warning);
 					this.ParameterArray.SaveRecallType = value;
 				}
 				else

@@ -198,8 +198,7 @@ namespace Keysight.SA.Data
         {
             if (!typeof(TVal).IsEnum)
             {
-                string str = System.String.Format("{0} must be an enum!", typeof(TVal).Name);
-                throw new System.InvalidOperationException(str);
+                throw new System.InvalidOperationException(System.String.Format("{0} must be an enum!", typeof(TVal).Name));
             }
         }
         protected override IParameterArray CreateSimilar()
@@ -251,7 +250,7 @@ namespace Keysight.SA.Data
         }
         public int FindIndex(TVal val)
         {
-            return base.FindIndex((object)val);
+            return base.FindIndex(val);
         }
 
         public bool IsValid(TVal value)

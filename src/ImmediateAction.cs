@@ -40,22 +40,21 @@ namespace Keysight.SA.Data
         [SuppressMessage("Microsoft.Design", "CA1033:InterfaceMethodsShouldBeCallableByChildTypes", Justification="This method is fine here.")]
         protected override Keysight.SA.Data.CdfExtensions.SAScpiCommand OnCreateScpiCommand(Keysight.SA.Data.CdfExtensions.SANumericSuffixDataElement numericSuffix)
         {
-            DataElement[] mp = null;
+            DataElement[] methodParameters = null;
             // With a numeric suffix, the callback receives only the suffix element and the
             // configured method parameters are ignored.
             if (numericSuffix == null)
             {
-                mp = _MethodParameters;
+                methodParameters = _MethodParameters;
             }
             else
             {
-                mp = new DataElement[] { numericSuffix };
+                methodParameters = new DataElement[] { numericSuffix };
             }
             // The callback and parameters are read when the command is created. Changes made
             // afterwards do not affect commands already built.
-            var action = new CommandUIAction(_CallbackDelegate, null, mp);
-            var result = new SA.Data.CdfExtensions.SAScpiCommand(this, _ScpiParameters, action);
-            return result;
+            var action = new CommandUIAction(_CallbackDelegate, null, methodParameters);
+            return new SA.Data.CdfExtensions.SAScpiCommand(this, _ScpiParameters, action);
         }
 
         protected override ScpiQuery OnCreateScpiQuery(Keysight.SA.Data.CdfExtensions.SANumericSuffixDataElement numericSuffix)

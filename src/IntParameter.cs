@@ -76,7 +76,7 @@ namespace Keysight.SA.Data {
         {
             // The rotary-knob provider works on the current value and the number of ticks, and its
             // result is converted back to int.
-            Value = Convert.ToInt32(RpgProvider.GetNextValue(Convert.ToInt32(Value), numberOfTicks));
+            Value = Convert.ToInt32(RpgProvider.GetNextValue(Value, numberOfTicks));
         }
 
         public new int Value 

@@ -76,8 +76,7 @@ namespace Keysight.SA.Data {
                 var valueAsNondecimal = (NondecimalValue)value;
                 // A NondecimalValue holds several representations, and index 0 is the one read
                 // here.
-                var valueAsUlong = (ulong)valueAsNondecimal[0]; // get the value with the lowest index, e.g. the binary value
-                return valueAsUlong;
+                return (ulong)valueAsNondecimal[0]; // get the value with the lowest index, e.g. the binary value
             }
         }
 
@@ -116,9 +115,7 @@ namespace Keysight.SA.Data {
         protected override ScpiParameter OnCreateScpiParameter() 
 		{
 			// The remote-command parameter is built on the inner data element, not the wrapper.
-			var dataElement = DataElement.InnerDataElement;
-			var scpiParameter = new SALatchValueParameter(dataElement);
-			return scpiParameter;
+			return new SALatchValueParameter(DataElement.InnerDataElement);
 		}
 
         public bool IsValid(ulong value)

@@ -134,7 +134,7 @@ namespace Keysight.SA.Data {
 		{
 			// An incoming list whose element type differs from the current one is converted
 			// element by element before being applied.
-			if (value is ListValue && (ListValue) value != (ListValue) Value)
+			if (value is ListValue && (ListValue) value != Value)
 			{
 				ListValue currentValue = Value;
 				ListValue dynamicValue = (ListValue)value;

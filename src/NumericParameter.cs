@@ -108,12 +108,10 @@ namespace Keysight.SA.Data
         {
             // DefaultEnabled lets the remote interface accept DEFault as a value for this
             // parameter.
-            var scpiParameter = new ScpiNumericParameter((IScpiNumeric<double>)DataElement.InnerDataElement)
+            return new ScpiNumericParameter((IScpiNumeric<double>)DataElement.InnerDataElement)
             {
                 DefaultEnabled = true,
             };
-
-            return scpiParameter;
         }
 
         /// <summary>
@@ -153,8 +151,7 @@ namespace Keysight.SA.Data
                 IsOptional = true,
             };
             var action = new QueryUIAction(new ScpiQueryDelegate(ScpiQuery), ((DecimalNumericParameter<double>) numericScpiParameter).DataElement, queryValueScpiParameter.DataElement);
-            var scpiQuery = new ScpiQuery(new[] { queryValueScpiParameter }, action, new[] { numericScpiParameter });
-            return scpiQuery;
+            return new ScpiQuery(new[] { queryValueScpiParameter }, action, new[] { numericScpiParameter });
         }
 
         private delegate object ScpiQueryDelegate(QueryParameterValue queryParameterValue);
@@ -261,7 +258,7 @@ namespace Keysight.SA.Data
             {
                 // A fresh adapter is used so that formatting with a different format or unit
                 // leaves the shared FormattingUIAdapter untouched.
-                uiAdapter = (SANumericUIAdapter)OnCreateUIAdapter();
+                uiAdapter = OnCreateUIAdapter();
                 uiAdapter.SuppressUnitDisplay = this.FormattingUIAdapter.SuppressUnitDisplay;
                 uiAdapter.Format = fsi.Format;
                 uiAdapter.SuffixText = this.FormattedValueSuffix;
@@ -270,7 +267,7 @@ namespace Keysight.SA.Data
                 // or the value would be scaled against a different unit.
                 if (uiAdapter is SAQuantityUIAdapter)
                 {
-                    ((SAQuantityUIAdapter)(object)uiAdapter).ExternalUnitDataElement = ((SAQuantityUIAdapter)(object)this.FormattingUIAdapter).ExternalUnitDataElement;
+                    ((SAQuantityUIAdapter)uiAdapter).ExternalUnitDataElement = ((SAQuantityUIAdapter)this.FormattingUIAdapter).ExternalUnitDataElement;
                 }
 
                 SetFormattingUnit(uiAdapter, fsi.Unit);
@@ -534,8 +531,7 @@ namespace Keysight.SA.Data
         /// <returns></returns>
         private double SafeConvert(string s)
         {
-            double val = double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
-            return val;
+            return double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         /// <summary>
@@ -847,11 +843,11 @@ namespace Keysight.SA.Data
         {
             get
             {
-                return ((SANumericUIAdapter)this.FormattingUIAdapter).SuppressUnitDisplay;
+                return this.FormattingUIAdapter.SuppressUnitDisplay;
             }
             set
             {
-                var adapter = (SANumericUIAdapter)this.FormattingUIAdapter;
+                var adapter = this.FormattingUIAdapter;
                 // Same-value assignments are skipped so the adapter raises no change event.
                 if (adapter.SuppressUnitDisplay == value)
                     return;

@@ -74,7 +74,7 @@ namespace Keysight.SA.Data
         private object ScpiQuery(int numericSuffix, QueryParameterValue queryParameterValue)
         {
             var index = numericSuffix - ScpiBase;
-            var param = (TParam)(object)this[index];
+            var param = (TParam)this[index];
             object returnValue;
 
             switch (queryParameterValue)
@@ -91,7 +91,7 @@ namespace Keysight.SA.Data
                     returnValue = QueryCallback(index);
                     if (returnValue != null)
                     {
-                        DataObject dataObject = (object)param as DataObject;
+                        DataObject dataObject = param as DataObject;
                         if (dataObject != null)
                         {
                             dataObject.InternalSyncOnDynamicQuery(returnValue);
@@ -112,14 +112,13 @@ namespace Keysight.SA.Data
         /// </summary>
         protected override Keysight.Ccl.Api.UI.Scpi.ScpiQuery OnCreateScpiQuery(Keysight.Ccl.Api.UI.Scpi.ScpiParameterArray parameterArray, CdfExtensions.SANumericSuffixDataElement numericSuffixDataElement)
         {
-            var qp = new Ccl.Api.UI.EnumDataElement(QueryParameterValue.Default, true);
-            var qpp = new Ccl.Api.UI.Scpi.EnumParameter(qp) { IsOptional = true };
+            var queryEnumDataElement = new Ccl.Api.UI.EnumDataElement(QueryParameterValue.Default, true);
+            var queryValueScpiParameter = new Ccl.Api.UI.Scpi.EnumParameter(queryEnumDataElement) { IsOptional = true };
 
-            var d = new Ccl.Api.UI.UIAdapters.QueryUIAction(new ScpiQueryDelegate(ScpiQuery),
+            var action = new Ccl.Api.UI.UIAdapters.QueryUIAction(new ScpiQueryDelegate(ScpiQuery),
                                                               parameterArray.DataElement,
-                                                              new Ccl.Api.UI.IScpiSetting[] { numericSuffixDataElement, qp });
-            var o = new Ccl.Api.UI.Scpi.ScpiQuery(new Ccl.Api.UI.Scpi.ScpiParameter[] { qpp }, d, new Ccl.Api.UI.Scpi.ScpiParameter[] { parameterArray });
-            return o;
+                                                              new Ccl.Api.UI.IScpiSetting[] { numericSuffixDataElement, queryEnumDataElement });
+            return new Ccl.Api.UI.Scpi.ScpiQuery(new Ccl.Api.UI.Scpi.ScpiParameter[] { queryValueScpiParameter }, action, new Ccl.Api.UI.Scpi.ScpiParameter[] { parameterArray });
         }
 
         public new int FindIndex(TVal val)

@@ -100,9 +100,7 @@ namespace Keysight.SA.Data
         protected override ScpiParameter OnCreateScpiParameter()
         {
             // The command accepts the boolean forms and maps them onto On and Off.
-            var scpiParameter = new EnumBoolScpiParameter(DataElement.InnerDataElement, OnOffValue.On, OnOffValue.Off);
-
-            return scpiParameter;
+            return new EnumBoolScpiParameter(DataElement.InnerDataElement, OnOffValue.On, OnOffValue.Off);
         }
     }
 }

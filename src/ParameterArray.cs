@@ -57,8 +57,7 @@ namespace Keysight.SA.Data {
 			// The command handler receives the suffix, not the index; ValueMayHaveChanged does the
 			// base offset itself.
 			CommandUIAction uiAction = new CommandUIAction(null, new ValueMayHaveChangedEventHandler(this.ValueMayHaveChanged), null, settings);
-			SAScpiCommand command = new SAScpiCommand(this, scpiParameterArray, uiAction, numericSuffixDataElement);
-			return command;
+			return new SAScpiCommand(this, scpiParameterArray, uiAction, numericSuffixDataElement);
 		}
 		private delegate void ValueMayHaveChangedEventHandler(object value, int index);
 
@@ -93,8 +92,7 @@ namespace Keysight.SA.Data {
 
 		protected virtual ScpiQuery OnCreateScpiQuery(ScpiParameterArray parameterArray, SANumericSuffixDataElement numericSuffixDataElement) {
 			QueryUIAction uiAction = new QueryUIAction(new ScpiQueryDelegate(this.ScpiQuery), parameterArray.DataElement, numericSuffixDataElement);
-			ScpiQuery query = new ScpiQuery(null, uiAction, parameterArray);
-			return query;
+			return new ScpiQuery(null, uiAction, parameterArray);
 		}
 
 		/// <summary>
@@ -112,13 +110,11 @@ namespace Keysight.SA.Data {
 		}
 
 		protected override SAScpiCommand OnCreateScpiCommand(SANumericSuffixDataElement numericSuffix) {
-			SAScpiCommand ret = OnCreateScpiCommand(this._ScpiParameterArray, numericSuffix);
-			return ret;
+			return OnCreateScpiCommand(this._ScpiParameterArray, numericSuffix);
 		}
 
 		protected override ScpiQuery OnCreateScpiQuery(SANumericSuffixDataElement numericSuffix) {
-			ScpiQuery ret = OnCreateScpiQuery(this._ScpiParameterArray, numericSuffix);
-			return ret;
+			return OnCreateScpiQuery(this._ScpiParameterArray, numericSuffix);
 		}
 
 		protected abstract IParameterArray CreateSimilar();
@@ -282,7 +278,7 @@ namespace Keysight.SA.Data {
 								if (this._Key.Length > 0)
 									parameter.Key = String.Format("{0}[{1}]", this._Key, i);
 								if (parameter is DataObject) {
-									((DataObject)(object)parameter).SetParameterArray(this);
+									((DataObject)parameter).SetParameterArray(this);
 								}
 							}
 							this.m_Data.Add(parameter);

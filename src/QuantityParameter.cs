@@ -35,12 +35,10 @@ namespace Keysight.SA.Data
         /// <returns></returns>
         protected override ScpiParameter OnCreateScpiParameter()
         {
-            var scpiParameter = new Keysight.Ccl.Api.UI.Scpi.QuantityParameter((IScpiQuantity<double>)DataElement.InnerDataElement)
+            return new Keysight.Ccl.Api.UI.Scpi.QuantityParameter((IScpiQuantity<double>)DataElement.InnerDataElement)
                                     {
                                         DefaultEnabled = true,
                                     };
-
-            return scpiParameter;
         }
 
         /// <summary>

@@ -149,8 +149,7 @@ namespace Keysight.SA.Data
         /// <returns></returns>
         protected override ScpiParameter OnCreateScpiParameter()
         {
-            var scpiParameter = new Keysight.Ccl.Api.UI.Scpi.StringParameter((IScpiString)DataElement.InnerDataElement);
-            return scpiParameter;
+            return new Keysight.Ccl.Api.UI.Scpi.StringParameter((IScpiString)DataElement.InnerDataElement);
         }
 
         #endregion
@@ -308,7 +307,7 @@ namespace Keysight.SA.Data
             // A non-string query result is ignored, and an unchanged string is not written again.
             if(value is string)
             {
-                string oldString = (string)Value;
+                string oldString = Value;
                 string newString = (string)value;
                 if (newString != oldString)
                 {

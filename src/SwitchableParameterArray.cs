@@ -7,8 +7,7 @@ namespace Keysight.SA.Data {
 		/// Unlike the other arrays, new elements take no limits, key or default from the array.
 		/// </summary>
 		protected override IParameter CreateParameter() {
-			SwitchableParameter param = new SwitchableParameter();
-			return param;
+			return new SwitchableParameter();
 		}
 
 		/// <summary>
