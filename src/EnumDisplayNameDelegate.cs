@@ -8,10 +8,4 @@ using Keysight.Ccl.Api.UI.Scpi;
 namespace Keysight.SA.Data
 {
     public delegate string EnumDisplayNameDelegate(Enum value);
-
-    /// <summary>
-    /// These are the two states of an auto/manual coupling setting.
-    /// </summary>
-    public enum AutoMan { Auto, Man };
-
 }
