@@ -46,8 +46,7 @@ namespace Keysight.SA.Data
 
     public bool IsUnitEnabled(AntennaAmplitudeUnit unit)
     {
-      bool isDisabled = _DisabledUnits.Contains(unit);
-      return !isDisabled;
+      return !_DisabledUnits.Contains(unit);
     }
 
     public void CopyEnabledUnits(AmplitudeDataElementBase amplitudeDataElement)

@@ -29,7 +29,7 @@ namespace Keysight.SA.Data {
 		/// </summary>
 		protected override void SetFormattingUnit(SAQuantityUIAdapter uiAdapter, Enum unit) {
 			if (this.Impedance == null) {
-				if((AntennaAmplitudeUnit)this.InternalUnit == AntennaAmplitudeUnit.DecibelMilliwatt) {
+				if(this.InternalUnit == AntennaAmplitudeUnit.DecibelMilliwatt) {
 					switch ((AntennaAmplitudeUnit)unit) {
 						case AntennaAmplitudeUnit.DecibelMilliwatt:
 							break;

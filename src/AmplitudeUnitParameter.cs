@@ -34,8 +34,7 @@ namespace Keysight.SA.Data {
 		}
 
 		protected override Keysight.Ccl.Api.UI.Scpi.ScpiParameter OnCreateScpiParameter() {
-			UnitParameter param = new UnitParameter((Keysight.Ccl.Api.UI.IScpiEnum)this.DataElement.InnerDataElement);
-			return param;
+			return new UnitParameter((Keysight.Ccl.Api.UI.IScpiEnum)this.DataElement.InnerDataElement);
 		}
 	}
 }

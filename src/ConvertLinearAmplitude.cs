@@ -99,8 +99,8 @@ namespace Keysight.SA.Data
         {
             // This removes the 60 dB offset to get dB relative to 1 A, then multiplies by the
             // impedance to get volts.
-            double dbv = dbma - 60d;
-            return impedance * Math.Pow(10d, dbv / 20d);
+            double dba = dbma - 60d;
+            return impedance * Math.Pow(10d, dba / 20d);
         }
 
         public static double DbmvToVolt(double dbmv)

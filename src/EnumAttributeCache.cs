@@ -124,7 +124,7 @@ namespace Keysight.SA.Data
         /// <returns>The "metadata" for that instance of an enum.</returns>
 		public EnumValueAttributeEntry GetEnumValueEntry(Enum value)
         {
-            return (EnumValueAttributeEntry)this.GetValueEntry(value);
+            return this.GetValueEntry(value);
         }
 
         /// <summary>
@@ -407,11 +407,11 @@ namespace Keysight.SA.Data
 
             // The entry is built outside the lock so reflection work on different types can run in
             // parallel.
-            var ects = new EnumTypeEntry(enumType);
+            var typeEntry = new EnumTypeEntry(enumType);
             lock (_stateLock)
             {
                 if (_cachedEnums.ContainsKey(enumType) == false)
-                    _cachedEnums.Add(enumType, ects);
+                    _cachedEnums.Add(enumType, typeEntry);
             }
         }
     }

@@ -121,8 +121,7 @@ namespace Keysight.SA.Data
 		{
 			get
 			{
-				bool disabled = _DisableGroup.Disabled;
-				return !disabled;
+				return !_DisableGroup.Disabled;
 			}
 			set
 			{
@@ -130,8 +129,7 @@ namespace Keysight.SA.Data
 				// the same value stay silent.
 				if (Enabled != value)
 				{
-					bool disabled = !value;
-					_DisableGroup.Disabled = disabled;
+					_DisableGroup.Disabled = !value;
 
 					OnEnabledChanged (EventArgs.Empty);
 				}

@@ -174,8 +174,6 @@ namespace Keysight.SA.Data
 			}
 			else
 			{
-				Keysight.Ccl.Api.UI.Scpi.EnumParameter builtInScpiParam;
-
 				List<string> scpiStrings = new List<string> ();
 				List<Enum> scpiValues = new List<Enum> ();
 
@@ -187,9 +185,7 @@ namespace Keysight.SA.Data
 					scpiValues.Add (memberInfo.EnumValue);
 				}
 
-				builtInScpiParam = new SAScpiEnumParameter (DataElement.InnerDataElement, scpiStrings, scpiValues);
-
-				scpi = builtInScpiParam;
+				scpi = new SAScpiEnumParameter (DataElement.InnerDataElement, scpiStrings, scpiValues);
 			}
 			return scpi;
 		}
@@ -287,14 +283,12 @@ namespace Keysight.SA.Data
 			try
 			{
 				// try to see if the parseString is composed of the value name
-				Value = (Enum)Enum.Parse (_EnumType, parseString, true /* case insensitive */);
+				Value = Enum.Parse (_EnumType, parseString, true /* case insensitive */);
 			}
 			catch
 			{
 				// Other wise try to see if the parse string is composed of displayname of the member info.
-				var parseSuccessful = this.ParseUsingMemberInfo(parseString);
-
-				if (!parseSuccessful)
+				if (!this.ParseUsingMemberInfo(parseString))
 					throw new ArgumentException("parseString");
 			}
 		}

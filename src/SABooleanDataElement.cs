@@ -23,8 +23,7 @@ namespace Keysight.SA.Data
                 throw new NotImplementedException();
             }
 
-            BooleanDataElement booleanDataElement = new BooleanDataElement((bool)factoryDefaultValue);
-            return booleanDataElement;
+            return new BooleanDataElement((bool)factoryDefaultValue);
         }
 
 

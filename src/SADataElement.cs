@@ -29,14 +29,12 @@ namespace Keysight.SA.Data
 
         public virtual object Constrain(object valueToConstrain,  Ccl.Api.SessionId sessionId)
         {
-            object result = Constrain(InnerDataElement, valueToConstrain, sessionId);
-            return result;
+            return Constrain(InnerDataElement, valueToConstrain, sessionId);
         }
 
         public virtual object Constrain(object valueToConstrain)
         {
-            object result = Constrain(InnerDataElement, valueToConstrain);
-            return result;
+            return Constrain(InnerDataElement, valueToConstrain);
         }
 
         /// <summary>

@@ -118,8 +118,7 @@ namespace Keysight.SA.Data
 
         protected virtual DoubleDataElement OnCreateInnerDoubleDataElement(double factoryDefaultValue, Accuracy accuracy, bool nanAllowed, NumericConstraint minConstraint, NumericConstraint maxConstraint, ParameterCache parameterCache)
         {
-            DoubleDataElement result = new DoubleDataElement(factoryDefaultValue, accuracy, nanAllowed, minConstraint, maxConstraint);
-            return result;
+            return new DoubleDataElement(factoryDefaultValue, accuracy, nanAllowed, minConstraint, maxConstraint);
         }
 
 

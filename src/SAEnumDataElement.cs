@@ -26,8 +26,7 @@ namespace Keysight.SA.Data
 
             // The factory default must be an Enum; its runtime type fixes the choices of the inner
             // element.
-            EnumDataElement enumDataElement = new EnumDataElement((Enum)factoryDefaultValue, true);
-            return enumDataElement;
+            return new EnumDataElement((Enum)factoryDefaultValue, true);
         }
 
 

@@ -25,14 +25,12 @@ namespace Keysight.SA.Data
         /// </summary>
         protected sealed override QuantityDataElement OnCreateInnerQuantityDataElement(double defaultValue, Type unitType, Accuracy accuracy, bool nanAllowed, NumericConstraint minConstraint, NumericConstraint maxConstraint, ParameterCache parameterCache)
         {
-            FixedUnitDataElement result = OnCreateInnerFixedUnitDataElement(defaultValue, unitType, accuracy, nanAllowed, minConstraint, maxConstraint, parameterCache);
-            return result;
+            return OnCreateInnerFixedUnitDataElement(defaultValue, unitType, accuracy, nanAllowed, minConstraint, maxConstraint, parameterCache);
         }
 
         protected virtual FixedUnitDataElement OnCreateInnerFixedUnitDataElement(double defaultValue, Type unitType, Accuracy accuracy, bool nanAllowed, NumericConstraint minConstraint, NumericConstraint maxConstraint, ParameterCache parameterCache)
         {
-            FixedUnitDataElement fixedUnitDataElement = new FixedUnitDataElement(defaultValue, unitType, accuracy, nanAllowed, minConstraint, maxConstraint);
-            return fixedUnitDataElement;
+            return new FixedUnitDataElement(defaultValue, unitType, accuracy, nanAllowed, minConstraint, maxConstraint);
         }
 
         #region --- Properties: Visible ---

@@ -16,8 +16,7 @@ namespace Keysight.SA.Data
         /// </summary>
         protected override FixedUnitDataElement OnCreateInnerFixedUnitDataElement(double defaultValue, Type unitType, Accuracy accuracy, bool nanAllowed, NumericConstraint minConstraint, NumericConstraint maxConstraint, ParameterCache parameterCache)
         {
-            FrequencyDataElement result = new FrequencyDataElement(defaultValue, accuracy, nanAllowed, minConstraint,maxConstraint);
-            return result;
+            return new FrequencyDataElement(defaultValue, accuracy, nanAllowed, minConstraint,maxConstraint);
         }
 
 

@@ -16,8 +16,7 @@ namespace Keysight.SA.Data
         /// </summary>
         protected override FixedUnitDataElement OnCreateInnerFixedUnitDataElement(double factoryDefaultValue, Type unitType, Accuracy accuracy, bool nanAllowed, NumericConstraint minConstraint, NumericConstraint maxConstraint, ParameterCache parameterCache)
         {
-            ImpedanceDataElement result = new ImpedanceDataElement(factoryDefaultValue, accuracy, nanAllowed, minConstraint, maxConstraint);
-            return result;
+            return new ImpedanceDataElement(factoryDefaultValue, accuracy, nanAllowed, minConstraint, maxConstraint);
         }
 
 

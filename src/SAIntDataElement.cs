@@ -32,8 +32,7 @@ namespace Keysight.SA.Data
 
             // The accuracy must be a FixedAccuracy, or this cast fails. The nanAllowed flag is not
             // passed on, which is consistent with the check above.
-            DoubleDataElement result = new DoubleDataElement(factoryDefaultValue, (FixedAccuracy)accuracy, minConstraint, maxConstraint);
-            return result;
+            return new DoubleDataElement(factoryDefaultValue, (FixedAccuracy)accuracy, minConstraint, maxConstraint);
         }
 
 

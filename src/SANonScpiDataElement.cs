@@ -45,7 +45,7 @@ namespace Keysight.SA.Data {
             get {
                 // Values are boxed in a ValueContainer, so null can be stored as a value and the
                 // caller sees the unwrapped object.
-                return ((ValueContainer)InnerDataElement.FactoryDefaultValue).InnerValue;
+                return InnerDataElement.FactoryDefaultValue.InnerValue;
             }
             set {
                 InnerDataElement.FactoryDefaultValue = new ValueContainer(value);
@@ -66,7 +66,7 @@ namespace Keysight.SA.Data {
         /// </summary>
         protected override object ValueAsObject {
             get {
-                return ((ValueContainer)InnerDataElement.Value).InnerValue;
+                return InnerDataElement.Value.InnerValue;
             }
             set {
                 HookSetValue(InnerDataElement, new ValueContainer(value));
@@ -80,7 +80,7 @@ namespace Keysight.SA.Data {
             get {
                 // Reads InnerDataElement.Value directly, so this matches ValueAsObject rather than
                 // going through the lock hooks.
-                return ((ValueContainer)InnerDataElement.Value).InnerValue;
+                return InnerDataElement.Value.InnerValue;
             }
         }
     }

@@ -63,8 +63,7 @@ namespace Keysight.SA.Data
         protected virtual object OnCreateInnerNumericUIAdapter(DoubleDataElement innerDataElement, string format,
             CultureInfo cultureInfo, ParameterCache parameterCache)
         {
-            var result = HookCreateNumericUIAdapter(innerDataElement, format, cultureInfo);
-            return result;
+            return HookCreateNumericUIAdapter(innerDataElement, format, cultureInfo);
         }
 
         [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0", Justification = "Issue caused by the code analysis tool")]
@@ -107,9 +106,8 @@ namespace Keysight.SA.Data
 
             // The culture passed here is the shared clone with the dash NaN symbol, not the
             // caller's culture.
-            var innerUIAdapter = OnCreateInnerNumericUIAdapter(
+            return OnCreateInnerNumericUIAdapter(
                 (DoubleDataElement)innerDataElement, format, _UIAdapterCulture, parameterCache);
-            return innerUIAdapter;
         }
 
         [SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields")]
@@ -198,7 +196,7 @@ namespace Keysight.SA.Data
             formattedValue = AppendSuffixText(formattedValue);
 
 
-            return formattedValue.TrimStart(new char[0]);
+            return formattedValue.TrimStart();
         }
 
         /// <summary>

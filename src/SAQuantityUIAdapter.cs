@@ -67,9 +67,8 @@ namespace Keysight.SA.Data
             // The unit element is taken from the cache, so each rebuild can point at either the
             // internal or the external unit element.
             var unitDataElement = (SAEnumDataElement)parameterCache.Extract(this, "UnitDataElement");
-            var result = HookCreateNumericUIAdapter((QuantityDataElement)innerDataElement, unitDataElement.InnerDataElement,
+            return HookCreateNumericUIAdapter((QuantityDataElement)innerDataElement, unitDataElement.InnerDataElement,
                 CreateDefaultFormats(unitDataElement.FactoryDefaultValue.GetType(), format), cultureInfo);
-            return result;
         }
 
         [SuppressMessage("Microsoft.Design", "CA1051:DoNotDeclareVisibleInstanceFields")]
@@ -195,8 +194,7 @@ namespace Keysight.SA.Data
         {
             get
             {
-                var result = ExternalUnitDataElement == null ? InternalUnitDataElement : ExternalUnitDataElement;
-                return result;
+                return ExternalUnitDataElement == null ? InternalUnitDataElement : ExternalUnitDataElement;
             }
         }
 

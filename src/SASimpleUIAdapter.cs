@@ -78,9 +78,7 @@ namespace Keysight.SA.Data
                         byte[] formattedValueBytes = ((MemoryStream)formattedValueStream).ToArray();
                         string formattedValue = Encoding.Unicode.GetString(formattedValueBytes);
 
-                        string postProcessedFormattedValue = PostProcessFormattedValue(formattedValue);
-
-                        return postProcessedFormattedValue;
+                        return PostProcessFormattedValue(formattedValue);
                     }
                 }
             }

@@ -50,12 +50,12 @@ namespace Keysight.SA.Data
             {
                 throw new NotSupportedException("Recreating the inner string data element is not supported.");
             }
-            int miniLength = (int)parameterCache.Extract(this, "MinLength");
-            DoubleDataElement maximumLength = (DoubleDataElement)parameterCache.Extract(this, "MaxLengthDataElement");
-            string acceptaableChar = (string)parameterCache.Extract(this, "AcceptableChars");
+            int minLength = (int)parameterCache.Extract(this, "MinLength");
+            DoubleDataElement maxLengthDataElement = (DoubleDataElement)parameterCache.Extract(this, "MaxLengthDataElement");
+            string acceptableChars = (string)parameterCache.Extract(this, "AcceptableChars");
             // The inner max-length element serves as the numeric constraint, so the allowed length
             // follows its current value.
-            return new StringDataElement((string)defaultValue, miniLength,(NumericConstraint)maximumLength, acceptaableChar);
+            return new StringDataElement((string)defaultValue, minLength,(NumericConstraint)maxLengthDataElement, acceptableChars);
         }
 
         protected override object FactoryDefaultValueAsObject
