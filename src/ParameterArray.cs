@@ -6,7 +6,6 @@ using IScpiSetting = Keysight.Ccl.Api.UI.IScpiSetting;
 using ScpiQuery = Keysight.Ccl.Api.UI.Scpi.ScpiQuery;
 using ScpiParameter = Keysight.Ccl.Api.UI.Scpi.ScpiParameter;
 using ScpiParameterArray = Keysight.Ccl.Api.UI.Scpi.ScpiParameterArray;
-using NumericSuffixDataElement = Keysight.Ccl.Api.UI.Scpi.NumericSuffixDataElement;
 using CommandUIAction = Keysight.Ccl.Api.UI.UIAdapters.CommandUIAction;
 using QueryUIAction = Keysight.Ccl.Api.UI.UIAdapters.QueryUIAction;
 
@@ -101,7 +100,7 @@ namespace Keysight.SA.Data {
 		/// a later resize is not reflected in this node.
 		/// </summary>
 		protected override void OnCreatingScpiNode(SANumericSuffixDataElement numericSuffix) {
-			this._ScpiBase = ((NumericSuffixDataElement)numericSuffix).MinValue;
+			this._ScpiBase = numericSuffix.MinValue;
 			ScpiParameter[] scpiParameters = new ScpiParameter[this.Size];
 			for (int i = 0; i < scpiParameters.Length; ++i) {
 				scpiParameters[i] = this[i].CreateScpiParameter();
