@@ -224,9 +224,9 @@ namespace Keysight.SA.Data.Tests
             Assert.Equal(new[] { "OFF", "NORMal", "CFILter", "RRC" }, filters.Select(e => e.ScpiName));
             Assert.Equal(new[] { 0, 1, 2, 3 }, filters.Select(e => e.ValueAsInt));
 
-            EnumValueAttributeEntry single = cache.GetEnumValueEntry(SingleCont.Continuous);
-            Assert.Equal("Continuous", single.GuiName);
-            Assert.Null(single.ScpiName);
+            EnumValueAttributeEntry continuous = cache.GetEnumValueEntry(SingleCont.Continuous);
+            Assert.Equal("Continuous", continuous.GuiName);
+            Assert.Null(continuous.ScpiName);
             Assert.Equal("42", cache.GetEnumValueEntry((SingleCont)42).GuiName);
             Assert.Equal("Big", cache.GetEnumValueEntry(WideValue.Big).GuiName);
         }

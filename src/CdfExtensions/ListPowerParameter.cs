@@ -340,7 +340,7 @@ namespace Keysight.SA.Data.CdfExtensions
         /// </summary>
         public class ListPowerEntriesContainer : ListValue
         {
-            private static double[] ConvertToBytes(ListPowerEntry[] listPowerEntries)
+            private static double[] ConvertToDoubles(ListPowerEntry[] listPowerEntries)
             {
                 double[] entriesArray = new double[listPowerEntries.Length * 10];
 
@@ -363,7 +363,7 @@ namespace Keysight.SA.Data.CdfExtensions
                 return entriesArray;
             }
 
-            private static ListPowerEntry[] ConvertFromBytes(double[] doubles)
+            private static ListPowerEntry[] ConvertFromDoubles(double[] doubles)
             {
                 // Integer division drops any trailing partial entry; 25 doubles give two entries.
                 ListPowerEntry[] entriesArray = new ListPowerEntry[doubles.Length / 10];
@@ -396,16 +396,15 @@ namespace Keysight.SA.Data.CdfExtensions
                 return entriesArray;
             }
 
-            public ListPowerEntriesContainer(ListPowerEntry[] listPowerEntries) : base(ConvertToBytes(listPowerEntries))
+            public ListPowerEntriesContainer(ListPowerEntry[] listPowerEntries) : base(ConvertToDoubles(listPowerEntries))
             {
             }
 
             public ListPowerEntry[] ToListPowerEntries()
             {
-                // The cast assumes the list holds doubles, as written by ConvertToBytes.
+                // The cast assumes the list holds doubles, as written by ConvertToDoubles.
                 double[] doublesArray = (double[])this.ToArray();
-                ListPowerEntry[] listPowerEntriesArray = ConvertFromBytes(doublesArray);
-                return listPowerEntriesArray;
+                return ConvertFromDoubles(doublesArray);
             }
         }
 

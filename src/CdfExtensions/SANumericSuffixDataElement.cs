@@ -21,15 +21,15 @@ namespace Keysight.SA.Data.CdfExtensions
 		{
 			get
 			{
-				int num =
+				int index =
 					Convert.ToInt32(this.HookGetUnlockedValue());
 				if (!IsZeroBased)
 				{
 					// One-based suffixes are shifted down, so a suffix of 1 gives Index 0.
-					--num;
+					--index;
 				}
 
-				return num;
+				return index;
 			}
 		}
 

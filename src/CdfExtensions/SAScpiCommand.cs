@@ -10,18 +10,18 @@ namespace Keysight.SA.Data.CdfExtensions
 	public class SAScpiCommand : HookSAScpiCommand
 	{
 	    public SAScpiCommand(IDataObject dataObject, ScpiParameter scpiParameter, CommandUIAction commandUIAction) :
-            this((IScpiFactoryObject)dataObject, new ScpiParameter[] { scpiParameter }, commandUIAction, null)
+            this(dataObject, new ScpiParameter[] { scpiParameter }, commandUIAction, null)
 	    {
 	    }
 
         public SAScpiCommand(ImmediateAction immediateAction, ScpiParameter[] scpiParameters,
-            CommandUIAction commandUIAction) : this((IScpiFactoryObject)immediateAction, scpiParameters, commandUIAction, null)
+            CommandUIAction commandUIAction) : this(immediateAction, scpiParameters, commandUIAction, null)
 	    {
 	    }
 
         public SAScpiCommand(IParameterArray parameterArray, ScpiParameterArray scpiParameterArray,
             CommandUIAction commandUIAction, SANumericSuffixDataElement numericSuffixDataElement):
-            this((IScpiFactoryObject)parameterArray, new ScpiParameter[] { scpiParameterArray }, commandUIAction, numericSuffixDataElement)
+            this(parameterArray, new ScpiParameter[] { scpiParameterArray }, commandUIAction, numericSuffixDataElement)
 	    {
 	    }
 
@@ -87,7 +87,7 @@ namespace Keysight.SA.Data.CdfExtensions
             }
             else
             {
-                indexedFactoryObject = (IScpiFactoryObject)this.ScpiFactoryObject;
+                indexedFactoryObject = this.ScpiFactoryObject;
             }
 
             disabledMessage = indexedFactoryObject.DisabledErrorMessage;

@@ -424,7 +424,7 @@ namespace Keysight.SA.AppCommon
             if (_NumericSuffix != null)
             {
                 mnemonic.Append('<');
-                mnemonic.Append(((NumericSuffixDataElement)_NumericSuffix).MaxValue);
+                mnemonic.Append(_NumericSuffix.MaxValue);
                 mnemonic.Append('>');
             }
             else if (_HasHiddenNumericSuffix)
@@ -486,8 +486,7 @@ namespace Keysight.SA.AppCommon
         {
             get
             {
-                bool foundIt = _HiddenNumericSuffixNodes.Contains(_MnemonicPath.ToString());
-                return foundIt;
+                return _HiddenNumericSuffixNodes.Contains(_MnemonicPath.ToString());
             }
         }
 
@@ -557,8 +556,8 @@ namespace Keysight.SA.AppCommon
         {
             if (_NumericSuffix == null)
                 throw new InvalidOperationException("No numeric suffix instance to replace.");
-            if (((NumericSuffixDataElement)_NumericSuffix).MinValue != ((NumericSuffixDataElement)numericSuffix).MinValue ||
-                ((NumericSuffixDataElement)_NumericSuffix).MaxValue != ((NumericSuffixDataElement)numericSuffix).MaxValue)
+            if (_NumericSuffix.MinValue != numericSuffix.MinValue ||
+                _NumericSuffix.MaxValue != numericSuffix.MaxValue)
                 throw new InvalidOperationException("The numeric suffix is different.");
             _NumericSuffix = numericSuffix;
         }

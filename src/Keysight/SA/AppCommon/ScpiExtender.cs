@@ -18,10 +18,10 @@ namespace Keysight.SA.AppCommon
         //IComparer Members
         public int Compare(Object x , Object y )
          {
-            ScpiData obj1= x as ScpiData;
-            ScpiData obj2 = y as ScpiData;
-            if ((obj1 != null) && (obj2 != null))
-                return obj1._scpiString.CompareTo(obj2._scpiString);
+            ScpiData xData = x as ScpiData;
+            ScpiData yData = y as ScpiData;
+            if ((xData != null) && (yData != null))
+                return xData._scpiString.CompareTo(yData._scpiString);
             else
               return -1;
          }

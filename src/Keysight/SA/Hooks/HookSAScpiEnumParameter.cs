@@ -17,7 +17,7 @@ namespace Keysight.SA.Hooks
         private bool _UsingEnumDataElement;
 
         public HookSAScpiEnumParameter(IntDataElement dataElement)
-            : base((DataElement)dataElement)
+            : base(dataElement)
         {
         }
 
